@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SelsaRen.Engine;
 using SelsaRen.Log;
+using SelsaRen.Log.Database;
 
 namespace SelsaRen.Restore
 {
@@ -73,7 +74,7 @@ namespace SelsaRen.Restore
         /// <param name="connectionProperties">Connection properties.</param>
         /// <param name="silent">Whether the compatability exception to be handled silently or not.</param>
         /// <returns>A database object.</returns>
-        public static Database CreateDatabase(Database.ConnectionProperties connectionProperties, bool silent = false)
+        public static Database CreateDatabase(ConnectionProperties connectionProperties, bool silent = false)
         {
             // Serialization is always disabled in Restore.
             connectionProperties.disableSerialization = true;
@@ -126,7 +127,7 @@ namespace SelsaRen.Restore
         /// <param name="connectionProperties">Connection properties</param>
         /// <param name="parameters">Restore parameters</param>
         /// <param name="execFunc">Function used for executing queries against the given server instance</param>
-        public static void Restore(Database.ConnectionProperties connectionProperties, RestoreParameters parameters, RestoreManager.ExecNonQueryDelegate execFunc)
+        public static void Restore(ConnectionProperties connectionProperties, RestoreParameters parameters, RestoreManager.ExecNonQueryDelegate execFunc)
         {
             // Queries against the server run through execFunc, so the caller controls how
             // statements are executed.
@@ -140,7 +141,7 @@ namespace SelsaRen.Restore
         /// <param name="connectionProperties">Connection properties</param>
         /// <param name="databaseFiles">List of the files to be deleted with full path name</param>
         /// <param name="execFunc">Function used for executing queries against the given server instance</param>
-        public static void RemoveDatabase(uint databaseId, Database.ConnectionProperties connectionProperties, IEnumerable<string> databaseFiles, RestoreManager.ExecNonQueryDelegate execFunc)
+        public static void RemoveDatabase(uint databaseId, ConnectionProperties connectionProperties, IEnumerable<string> databaseFiles, RestoreManager.ExecNonQueryDelegate execFunc)
         {
             // The files given in databaseFiles are passed on for deletion with full paths, so they
             // should belong only to this database.
