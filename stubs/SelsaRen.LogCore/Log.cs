@@ -228,12 +228,22 @@ namespace SelsaRen.Log
 
             lock (s_lock)
             {
-                var file = new FileInfo(path);
-                if (file.Exists && file.Length + line.Length > config.maximumLogSize)
+                // A log file that cannot be written loses the message; it never fails the work being logged.
+                try
                 {
-                    RotateLogFiles(path, config.maximumNumberOfLogBackups);
+                    var file = new FileInfo(path);
+                    if (file.Exists && file.Length + line.Length > config.maximumLogSize)
+                    {
+                        RotateLogFiles(path, config.maximumNumberOfLogBackups);
+                    }
+                    File.AppendAllText(path, line);
                 }
-                File.AppendAllText(path, line);
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
 

@@ -246,6 +246,7 @@ namespace SelsaRen.Restore
             string folder = DatabaseFolder(parameters);
             string name = QuoteName(parameters.RestoredDatabaseName);
 
+            bool created = false;
             Directory.CreateDirectory(folder);
             unsafe
             {
@@ -281,6 +282,7 @@ namespace SelsaRen.Restore
                     statement.Append("NORECOVERY, STATS = 10");
 
                     execFunc(connectionProperties, statement.ToString(), false);
+                    created = true;
                     unsafe
                     {
                         Module1.UpdateJobProgress(null, SelsaRen.EngineCore.EngineJob.Restore, (ulong)i + 1);
@@ -296,7 +298,10 @@ namespace SelsaRen.Restore
             }
             catch
             {
-                execFunc(connectionProperties, "DROP DATABASE " + name, true);
+                if (created)
+                {
+                    execFunc(connectionProperties, "DROP DATABASE " + name, true);
+                }
                 Directory.Delete(folder, true);
                 throw;
             }

@@ -169,5 +169,31 @@ namespace SelsaRen.Tests
 
             Assert.Contains("disk D: is almost full", File.ReadAllText(Path.Combine(configuration.logFolder, "engine.log")));
         }
+    
+        [Fact]
+        public void FullLogFileMovesToItsNumberedBackups()
+        {
+            var configuration = new CoreConfig.LoggingConfiguration
+            {
+                maximumLogSize = 200,
+                maximumNumberOfLogBackups = 1,
+                logFileName = "engine.log",
+                logFolder = m_folder.File("LOG"),
+                loggingEnabled = true,
+                logInBackground = true
+            };
+            Config.ConfigureLogging(configuration);
+
+            for (int i = 0; i < 6; i++)
+            {
+                Logger.Info("message number {0} of six", i);
+            }
+
+            var log = Path.Combine(configuration.logFolder, "engine.log");
+            Assert.Contains("message number 5", File.ReadAllText(log));
+            Assert.Contains("message number", File.ReadAllText(log + ".1"));
+            Assert.False(File.Exists(log + ".2"));
+            Assert.True(new FileInfo(log).Length <= 200);
+        }
     }
 }
