@@ -65,7 +65,7 @@ namespace SelsaRen.Restore.Communication
             if (e.Message.Contains("percent processed."))
             {
                 int progress = 0;
-                int.TryParse(e.Message.Replace("percent processed.", ""), out progress);
+                int.TryParse(e.Errors[0].Message.Replace("percent processed.", ""), out progress);
                 OnProgressChanged(progress);
             }
             else

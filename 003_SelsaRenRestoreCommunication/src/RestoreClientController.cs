@@ -180,7 +180,7 @@ namespace SelsaRen.Restore.Communication
                 myProps["port"] = 0; //dynamic port allocation
                 myProps["secure"] = true;
                 m_channel = new TcpChannel(myProps, clientSinkProvider, serverSinkProvider);
-                ChannelServices.RegisterChannel(m_channel, true);
+                ChannelServices.RegisterChannel(m_channel, (object)m_channel is ISecurableChannel);
 
                 m_serviceController = (IRestoreController)Activator.GetObject(
                     typeof(IRestoreController),

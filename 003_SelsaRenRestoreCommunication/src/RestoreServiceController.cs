@@ -118,7 +118,8 @@ namespace SelsaRen.Restore.Communication
             props["port"] = RestoreServiceParams.TCP_PORT;
             props["secure"] = true;
 
-            ChannelServices.RegisterChannel(new TcpChannel(props, clientSinkProvider, serverSinkProvider), true);
+            var channel = new TcpChannel(props, clientSinkProvider, serverSinkProvider);
+            ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
             RemotingServices.Marshal(this, RestoreServiceParams.RESTORE_NAME);
         }
     }
