@@ -90,6 +90,11 @@ namespace SelsaRen.Restore.Communication
             {
                 return ServiceController.GetServices();
             }
+            catch (NotImplementedException)
+            {
+                // A runtime without a service control manager (Mono) has no services to depend on.
+                return new ServiceController[0];
+            }
             catch (Exception e)
             {
                 throw new DependencyException(e.Message);

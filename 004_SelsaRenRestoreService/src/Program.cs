@@ -6,6 +6,7 @@ using System.ServiceProcess;
 using System.IO.Compression;
 using SelsaRen.Common.Logging;
 using SelsaRen.Log;
+using SelsaRen.Restore.Communication;
 
 namespace SelsaRen.Restore.Service
 {

@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.ServiceProcess;
+using SelsaRen.Restore;
+using SelsaRen.Restore.Communication;
+using SelsaRen.Restore.Service;
+using Xunit;
+
+namespace SelsaRen.Tests
+{
+    /// <summary>
+    /// The service (004) through RestoreClientController, with RestoreService started by its OnStart
+    /// and stopped by its OnStop as mono-service does it; a stop also frees its Remoting port, as
+    /// the end of its process would.
+    /// </summary>
+    public class ServiceTests : IDisposable
+    {
+        private const string UncBackup = @"\\fileserver\backups\sales.bak";
+        private static readonly DateTime Day = new DateTime(2026, 3, 2, 8, 0, 0);
+        private static readonly string DataFolder = string.Format(@"{0}\SelsaRen\SelsaRenRestore", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
+        private static readonly string ConfigFile = DataFolder + @"\RestoreConfig.cfg";
+        private static readonly string CredentialsFile = DataFolder + @"\RestoreServerCredentials.cfg";
+
+        private readonly SqlServerFixture m_sql = new SqlServerFixture();
+        private RestoreService m_service;
+
+        static ServiceTests()
+        {
+            // What Main does before it hands the service to mono-service.
+            typeof(RestoreService).Assembly.GetType("SelsaRen.Restore.Service.Program")
+                .GetMethod("ConfigureAndInitializeEngine", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        }
+
+        public ServiceTests()
+        {
+            File.Delete(ConfigFile);
+            File.Delete(CredentialsFile);
+            File.WriteAllText(m_sql.Data.File("shares.txt"), "fileserver backup s3cret\n");
+            Environment.SetEnvironmentVariable("SELSAREN_SHARE_ACCOUNTS", m_sql.Data.File("shares.txt"));
+            StartService();
+        }
+
+        public void Dispose()
+        {
+            StopService();
+            File.Delete(UncBackup);
+            m_sql.Dispose();
+        }
+
+        [DllImport("mpr.dll")]
+        private static extern int WNetCancelConnection2(string name, int flags, bool force);
+
+        private void StartService()
+        {
+            m_service = new RestoreService();
+            typeof(ServiceBase).GetMethod("OnStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_service, new object[] { new string[0] });
+        }
+
+        private void StopService()
+        {
+            if (m_service == null)
+            {
+                return;
+            }
+            typeof(ServiceBase).GetMethod("OnStop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_service, null);
+            RemotingServer.Release((MarshalByRefObject)typeof(RestoreService).GetField("m_restoreController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_service));
+            m_service = null;
+        }
+
+        private ConnectionInfo Connection(string database = null)
+        {
+            return new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Database = database, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
+        }
+
+        private RestoreParameters Chain(string name)
+        {
+            var backups = Restore.Engine.CreateBackupSource(new[]
+            {
+                m_sql.Data.WriteBackup("sales.bak", new BackupSet("Database", Day), new BackupSet("DifferentialDatabase", Day.AddHours(1)) { Position = 2 }),
+                m_sql.Data.WriteBackup("sales.trn", new BackupSet("TransactionLog", Day.AddHours(2)))
+            });
+            Directory.CreateDirectory(m_sql.Data.File("restore"));
+            return new RestoreParameters(m_sql.ServerName, name, backups, m_sql.Data.File("restore"));
+        }
+
+        /// <summary>A full backup on a share: the file is named as the UNC path, which Linux keeps as one name.</summary>
+        private RestoreParameters OnShare(string name)
+        {
+            File.Copy(m_sql.Data.WriteBackup("share.bak", new BackupSet("Database", Day)), UncBackup, true);
+            return new RestoreParameters(m_sql.ServerName, name, Restore.Engine.CreateBackupSource(UncBackup), m_sql.Data.File("restore"));
+        }
+
+        [Fact]
+        public void StartedServiceAnswersAndWritesItsLog()
+        {
+            Assert.Empty(RestoreClientController.GetActiveDatabases());
+            Assert.Contains("entered running state", File.ReadAllText(DataFolder + @"\LOG/SelsaRen.Restore.Service.log"));
+        }
+
+        [Fact]
+        public void CredentialsAreStoredOnlyWhenTheShareAcceptsThem()
+        {
+            Assert.False(RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "wrong")));
+            Assert.False(File.Exists(CredentialsFile));
+
+            Assert.True(RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "s3cret")));
+            Assert.Equal("s3cret", Utility.LoadServerCredentials(CredentialsFile).Single().Password);
+        }
+
+        [Fact]
+        public void ServersOfSharesWithoutCredentialsAreListed()
+        {
+            var onShare = OnShare("Shared");
+            Assert.Equal(new[] { "fileserver" }, RestoreClientController.GetMissingCredentialsServerNames(onShare));
+            Assert.Empty(RestoreClientController.GetMissingCredentialsServerNames(Chain("Local")));
+
+            RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "s3cret"));
+            Assert.Empty(RestoreClientController.GetMissingCredentialsServerNames(onShare));
+        }
+
+        [Fact]
+        public void AttachMountsListsAndSavesTheDatabase()
+        {
+            var percents = new List<int>();
+
+            uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), percents.Add);
+
+            Assert.NotEqual(0u, id);
+            Assert.Contains(100, percents);
+            Assert.Contains("Virtual_Sales:ONLINE", m_sql.Databases());
+            Assert.Equal(id, RestoreClientController.GetActiveDatabases().Single().RestoredDatabaseId);
+            Assert.Equal("Virtual_Sales", Utility.LoadConfiguration(ConfigFile).Single().RestoredDatabaseName);
+        }
+
+        [Fact]
+        public void DetachUnmountsAndRemovesTheFiles()
+        {
+            uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
+            var mounted = RestoreClientController.GetActiveDatabases().Single();
+            string folder = string.Format(@"{0}\{1}", mounted.RestorePath, mounted.RestoreGuid);
+            Assert.NotEmpty(Directory.GetFiles(folder));
+
+            RestoreClientController.DetachDatabase(id, Connection("Virtual_Sales"));
+
+            Assert.DoesNotContain("Virtual_Sales:ONLINE", m_sql.Databases());
+            Assert.Empty(RestoreClientController.GetActiveDatabases());
+            Assert.False(Directory.Exists(folder));
+            Assert.Empty(Utility.LoadConfiguration(ConfigFile));
+        }
+
+        [Fact]
+        public void StopSavesAndRestartBringsDatabasesAndCredentialsBackWithNewIds()
+        {
+            RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "s3cret"));
+            uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
+
+            StopService();
+            Assert.Equal(id, Utility.LoadConfiguration(ConfigFile).Single().RestoredDatabaseId);
+            Assert.Throws<InvalidOperationException>(() => Restore.Engine.UpdatePidWhiteList());
+
+            StartService();
+            var reloaded = RestoreClientController.GetActiveDatabases().Single();
+            Assert.Equal("Virtual_Sales", reloaded.RestoredDatabaseName);
+            Assert.NotEqual(id, reloaded.RestoredDatabaseId);
+            Assert.Empty(RestoreClientController.GetMissingCredentialsServerNames(OnShare("Shared")));
+        }
+
+        [Fact]
+        public void FailedAttachRegistersNothingAndReleasesItsShares()
+        {
+            RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "s3cret"));
+
+            Assert.ThrowsAny<Exception>(() => RestoreClientController.AttachDatabase(Connection(), OnShare("master"), null));
+
+            Assert.Empty(RestoreClientController.GetActiveDatabases());
+            Assert.Equal(2250, WNetCancelConnection2(@"\\fileserver", 0, false));
+        }
+
+        [Fact]
+        public void DetachOfAnUnknownIdFailsAndKeepsTheOthers()
+        {
+            uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
+
+            Assert.ThrowsAny<Exception>(() => RestoreClientController.DetachDatabase(id + 100, Connection("Virtual_Sales")));
+
+            Assert.Contains("Virtual_Sales:ONLINE", m_sql.Databases());
+            Assert.Equal(id, RestoreClientController.GetActiveDatabases().Single().RestoredDatabaseId);
+        }
+
+        [Fact]
+        public void SavedDatabasesThatCannotLoadAreLeftOut()
+        {
+            RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
+            var mounted = RestoreClientController.GetActiveDatabases().Single();
+            StopService();
+
+            Directory.Delete(string.Format(@"{0}\{1}", mounted.RestorePath, mounted.RestoreGuid), true);
+            StartService();
+
+            Assert.Empty(RestoreClientController.GetActiveDatabases());
+            Assert.Contains("Failed to initialize old configuration", File.ReadAllText(DataFolder + @"\LOG/SelsaRen.Restore.Service.log"));
+        }
+    }
+}
