@@ -54,8 +54,11 @@ namespace SelsaRen.Common.Misc
         string Theme { get; set; }
     }
 
+    /// <summary>The themes the user can pick; their names are the skins'.</summary>
     public static class Theming
     {
+        public static readonly string[] Themes = { "Office 2013", "Office 2013 Light Gray", "Visual Studio 2013 Dark", "Office 2010 Black" };
+
         public static string GetDefaultTheme()
         {
             return "Office 2013";

@@ -252,6 +252,7 @@ namespace DevExpress.XtraBars.Ribbon
         private readonly FlowLayoutPanel m_groups = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, Padding = new Padding(4) };
         private readonly ToolTip m_toolTip = new ToolTip();
         private RibbonPage m_selected;
+        private bool m_pickedByUser;
         private bool m_initializing;
 
         public RibbonControl()
@@ -285,7 +286,7 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPage SelectedPage
         {
             get { return m_selected; }
-            set { m_selected = value; Rebuild(); }
+            set { m_selected = value; m_pickedByUser = true; Rebuild(); }
         }
 
         public void BeginInit()
@@ -312,9 +313,10 @@ namespace DevExpress.XtraBars.Ribbon
             }
 
             var visible = Pages.Where(page => page.Visible).ToList();
-            if (!visible.Contains(m_selected))
+            if (!visible.Contains(m_selected) || !m_pickedByUser)
             {
                 m_selected = visible.FirstOrDefault();
+                m_pickedByUser = false;
             }
 
             SuspendLayout();
@@ -349,8 +351,8 @@ namespace DevExpress.XtraBars.Ribbon
 
         private Control CreateGroup(RibbonPageGroup group)
         {
-            var panel = new TableLayoutPanel { AutoSize = true, ColumnCount = 1, RowCount = 2, Margin = new Padding(2, 0, 8, 0) };
-            var buttons = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = Padding.Empty };
+            var panel = new Panel { Margin = new Padding(2, 0, 8, 0) };
+            int x = 0;
             foreach (var item in group.ItemLinks.Where(item => item.Shown))
             {
                 var button = new Button
@@ -359,7 +361,7 @@ namespace DevExpress.XtraBars.Ribbon
                     Image = item.Glyph,
                     TextImageRelation = TextImageRelation.ImageAboveText,
                     FlatStyle = FlatStyle.Flat,
-                    Size = new Size(Math.Max(72, TextRenderer.MeasureText(item.Caption, Font).Width + 12), 74),
+                    Bounds = new Rectangle(x, 0, Math.Max(64, TextRenderer.MeasureText(item.Caption, Font).Width + 12), 70),
                     Tag = item
                 };
                 button.FlatAppearance.BorderSize = 0;
@@ -368,10 +370,11 @@ namespace DevExpress.XtraBars.Ribbon
                 {
                     m_toolTip.SetToolTip(button, item.SuperTip.Text);
                 }
-                buttons.Controls.Add(button);
+                panel.Controls.Add(button);
+                x += button.Width;
             }
-            panel.Controls.Add(buttons, 0, 0);
-            panel.Controls.Add(new Label { Text = group.Text, AutoSize = true, Anchor = AnchorStyles.None, ForeColor = Color.DimGray }, 0, 1);
+            panel.Controls.Add(new Label { Text = group.Text, Bounds = new Rectangle(0, 72, x, 18), TextAlign = ContentAlignment.MiddleCenter, ForeColor = Color.DimGray });
+            panel.Size = new Size(x, 90);
             return panel;
         }
     }

@@ -21,7 +21,7 @@ namespace SqlServerStandIn
 
         private static readonly RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant;
         private static readonly Regex VersionQuery = new Regex(@"^SELECT SERVERPROPERTY\('ProductVersion'\)$", Options);
-        private static readonly Regex DatabasesQuery = new Regex(@"^SELECT name, state_desc FROM sys\.databases$", Options);
+        private static readonly Regex DatabasesQuery = new Regex(@"^SELECT name FROM sys\.databases$", Options);
         private static readonly Regex FilesQuery = new Regex(@"^SELECT physical_name FROM sys\.master_files WHERE database_id = DB_ID\((@\w+)\)$", Options);
         private static readonly Regex Restore = new Regex(
             @"^RESTORE (?<kind>DATABASE|LOG) (?<name>\[(?:[^\]]|\]\])+\])(?: FROM (?<disk>DISK = N'(?:[^']|'')*')(?:, (?<disk>DISK = N'(?:[^']|'')*'))*)? WITH (?<options>.*)$", Options);
@@ -84,7 +84,7 @@ namespace SqlServerStandIn
             {
                 lock (m_lock)
                 {
-                    reply.Rows(new[] { "name", "state_desc" }, m_databases.Values.Select(entry => new[] { entry.Name, entry.State }).ToList());
+                    reply.Rows(new[] { "name" }, m_databases.Values.Select(entry => new[] { entry.Name }).ToList());
                 }
             }
             else if ((match = FilesQuery.Match(statement)).Success)

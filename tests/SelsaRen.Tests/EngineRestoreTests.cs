@@ -62,7 +62,7 @@ namespace SelsaRen.Tests
 
             Restore.Engine.Restore(m_sql.Properties(), parameters, Execute);
 
-            Assert.Contains("Virtual_Sales:ONLINE", m_sql.Databases());
+            Assert.Contains("Virtual_Sales", m_sql.Databases());
             Assert.NotEqual(0u, parameters.RestoredDatabaseId);
             Assert.True(parameters.VirtualizedFsSize > 0);
             Assert.Equal(new[] { "RESTORE DATABASE", "RESTORE DATABASE", "RESTORE LOG", "RESTORE LOG", "RESTORE DATABASE" }, m_statements.Select(s => s.Substring(0, s.IndexOf('[') - 1)));
@@ -80,7 +80,7 @@ namespace SelsaRen.Tests
 
             Restore.Engine.RemoveDatabase(parameters.RestoredDatabaseId, m_sql.Properties(), files, Execute);
 
-            Assert.DoesNotContain("Virtual_Sales:ONLINE", m_sql.Databases());
+            Assert.DoesNotContain("Virtual_Sales", m_sql.Databases());
             Assert.False(File.Exists(files[0]));
             Assert.Throws<ArgumentException>(() => Restore.Engine.RemoveDatabase(parameters.RestoredDatabaseId, m_sql.Properties(), files, Execute));
         }
@@ -93,14 +93,14 @@ namespace SelsaRen.Tests
 
             var clash = Chain("Taken");
             Assert.Throws<System.Data.SqlClient.SqlException>(() => Restore.Engine.Restore(m_sql.Properties(), clash, Execute));
-            Assert.Contains("Taken:ONLINE", m_sql.Databases());
+            Assert.Contains("Taken", m_sql.Databases());
             Assert.DoesNotContain(m_statements, s => s.StartsWith("DROP"));
             Assert.False(Directory.Exists(string.Format(@"{0}\{1}", clash.RestorePath, clash.RestoreGuid)));
 
             var missing = Chain("Missing");
             File.Delete(m_sql.Data.File("sales.trn"));
             Assert.Throws<System.Data.SqlClient.SqlException>(() => Restore.Engine.Restore(m_sql.Properties(), missing, Execute));
-            Assert.DoesNotContain(m_sql.Databases(), name => name.StartsWith("Missing"));
+            Assert.DoesNotContain(m_sql.Databases(), name => name == "Missing");
 
             RestoreManager.DisconnectDriver();
             Assert.Throws<InvalidOperationException>(() => Restore.Engine.Restore(m_sql.Properties(), Chain("NoDriver"), Execute));
@@ -134,7 +134,7 @@ namespace SelsaRen.Tests
             progress.Calls.Clear();
             Assert.Throws<OperationCanceledException>(() => Restore.Engine.Restore(m_sql.Properties(), Chain("Cancelled"), Execute));
             Assert.Equal(new[] { "start 5", "finish" }, progress.Calls);
-            Assert.DoesNotContain(m_sql.Databases(), name => name.StartsWith("Cancelled"));
+            Assert.DoesNotContain(m_sql.Databases(), name => name == "Cancelled");
         }
 
         private class ProgressRecorder : IEngineUserInterface

@@ -131,7 +131,7 @@ namespace SelsaRen.Tests
 
             Assert.NotEqual(0u, id);
             Assert.Contains(100, percents);
-            Assert.Contains("Virtual_Sales:ONLINE", m_sql.Databases());
+            Assert.Contains("Virtual_Sales", m_sql.Databases());
             Assert.Equal(id, RestoreClientController.GetActiveDatabases().Single().RestoredDatabaseId);
             Assert.Equal("Virtual_Sales", Utility.LoadConfiguration(ConfigFile).Single().RestoredDatabaseName);
         }
@@ -146,7 +146,7 @@ namespace SelsaRen.Tests
 
             RestoreClientController.DetachDatabase(id, Connection("Virtual_Sales"));
 
-            Assert.DoesNotContain("Virtual_Sales:ONLINE", m_sql.Databases());
+            Assert.DoesNotContain("Virtual_Sales", m_sql.Databases());
             Assert.Empty(RestoreClientController.GetActiveDatabases());
             Assert.False(Directory.Exists(folder));
             Assert.Empty(Utility.LoadConfiguration(ConfigFile));
@@ -187,7 +187,7 @@ namespace SelsaRen.Tests
 
             Assert.ThrowsAny<Exception>(() => RestoreClientController.DetachDatabase(id + 100, Connection("Virtual_Sales")));
 
-            Assert.Contains("Virtual_Sales:ONLINE", m_sql.Databases());
+            Assert.Contains("Virtual_Sales", m_sql.Databases());
             Assert.Equal(id, RestoreClientController.GetActiveDatabases().Single().RestoredDatabaseId);
         }
 

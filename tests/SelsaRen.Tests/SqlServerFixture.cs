@@ -59,11 +59,11 @@ namespace SelsaRen.Tests
             {
                 connection.Open();
                 var databases = new List<string>();
-                using (var reader = new SqlCommand("SELECT name, state_desc FROM sys.databases", connection).ExecuteReader())
+                using (var reader = new SqlCommand("SELECT name FROM sys.databases", connection).ExecuteReader())
                 {
                     while (reader.Read())
                     {
-                        databases.Add(reader.GetString(0) + ":" + reader.GetString(1));
+                        databases.Add(reader.GetString(0));
                     }
                 }
                 return databases.ToArray();

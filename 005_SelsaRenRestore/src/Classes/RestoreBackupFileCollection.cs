@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using SelsaRen.Common.UI.Dialogs;
 using SelsaRen.Common.Db;
 using System.Collections.Generic;
 using SelsaRen.Engine;

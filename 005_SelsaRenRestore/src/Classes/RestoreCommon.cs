@@ -10,7 +10,6 @@ using SelsaRen.Common.UI.Forms;
 using SelsaRen.Common.Logging;
 using SelsaRen.Restore.Communication;
 using SelsaRen.Restore.Properties;
-using SelsaRen.Common.Misc.WinForms;
 using SelsaRen.Common.Win32.Mapi2;
 using SelsaRen.Common.Compress.Zip;
 

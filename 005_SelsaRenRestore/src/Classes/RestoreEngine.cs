@@ -10,7 +10,7 @@ namespace SelsaRen.Restore.Classes
     using SelsaRen.Restore.Properties;
     using Common.Logging;
     using Communication.Dal;
-    using Engine;
+    using SelsaRen.Engine;
 
     #endregion
 

@@ -4,7 +4,6 @@ using SelsaRen.Common.UI.Forms;
 using SelsaRen.Engine;
 using SelsaRen.Restore.Communication;
 using SelsaRen.Restore.Properties;
-using SelsaRen.Common.Misc.WinForms;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +11,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using SelsaRen.Common.UI.Classes;
 using DevExpress.XtraEditors.DXErrorProvider;
 
 namespace SelsaRen.Restore.Classes

@@ -271,7 +271,7 @@ namespace SelsaRen.Restore.Classes
             string errorMessage;
             // Uniqueness is checked first, so no parameters are built for a name that is already
             // taken.
-            if (!Utilities.DatabaseNameIsUnique(Project.Session, Project.Session.DatabaseName, out errorMessage))
+            if (!Utilities.DatabaseNameIsUnique(Project.Session, Project.DatabaseName, out errorMessage))
             {
                 MetroMessage.Warning(ParentForm, errorMessage, MessageBoxButtons.OK);
                 GoToDatasourceSelction();

@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using SelsaRen.Engine;
 using SelsaRen.Restore.Classes;
+using SelsaRen.Restore.Communication.Dal;
 using SelsaRen.Restore.Properties;
 
 using DevExpress.XtraEditors.Controls;

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using SelsaRen.Common.Db;
 using SelsaRen.Common.Logging;
 using SelsaRen.Restore.Classes;
+using SelsaRen.Restore.Communication.Dal;
 using SelsaRen.Restore.Forms;
 using SelsaRen.Restore.Properties;
 using DevExpress.XtraTreeList;

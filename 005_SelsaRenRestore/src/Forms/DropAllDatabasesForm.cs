@@ -3,6 +3,7 @@ using SelsaRen.Common.Db;
 using SelsaRen.Common.Logging;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Restore.Classes;
+using SelsaRen.Restore.Communication.Dal;
 using DevExpress.XtraEditors;
 using SelsaRen.Restore.Properties;
 using System.Windows.Forms;
