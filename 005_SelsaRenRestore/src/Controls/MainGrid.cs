@@ -177,6 +177,7 @@ namespace SelsaRen.Restore.Controls
                     return;
                 }
             }
+            rp.RestoredDatabaseName = databaseName;
 
             try
             {
