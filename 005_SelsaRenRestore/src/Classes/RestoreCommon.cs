@@ -41,7 +41,7 @@ namespace SelsaRen.Restore.Classes
             // under the user's log folder.
             string serviceLogsPath = String.Format(
                 CultureInfo.InvariantCulture,
-                @"{0}\SelsaRen\MisaTia\LOG",
+                @"{0}\SelsaRen\SelsaRenRestore\LOG",
                 Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
             string logsZipPath = ZipLogs(Logger.LogFolder, serviceLogsPath);
             long fileSize = 0;
@@ -75,8 +75,16 @@ namespace SelsaRen.Restore.Classes
 
             if (openFolder)
             {
-                Process.Start(Logger.LogFolder);
-                Process.Start(serviceLogsPath);
+                try
+                {
+                    Process.Start(Logger.LogFolder);
+                    Process.Start(serviceLogsPath);
+                }
+                catch (System.ComponentModel.Win32Exception e)
+                {
+                    // A runtime that cannot open folders with the desktop's shell (Mono without one) leaves them closed.
+                    Logger.Exception(e);
+                }
             }
         }
 
@@ -136,7 +144,16 @@ namespace SelsaRen.Restore.Classes
         {
             // The unversioned ProgID is tried first; the versioned ProgID is only tried when it is
             // absent.
-            var type = Type.GetTypeFromProgID("Outlook.Application", false);
+            Type type;
+            try
+            {
+                type = Type.GetTypeFromProgID("Outlook.Application", false);
+            }
+            catch (NotImplementedException)
+            {
+                // A runtime without COM (Mono) has no Outlook to send the mail with.
+                return false;
+            }
             if (type == null)
             {
                 using (var k =

@@ -95,7 +95,7 @@ namespace SelsaRen.Restore.Forms
                     }
                 }
             };
-            var folder = new FlowLayoutPanel { AutoSize = true, Margin = Padding.Empty };
+            var folder = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = Padding.Empty };
             folder.Controls.AddRange(new Control[] { m_restorePath, browse });
             AddRow("Restore folder:", folder);
             AddRow("Theme:", m_theme);
