@@ -12,64 +12,33 @@ using Xunit;
 
 namespace SelsaRen.Tests
 {
-    /// <summary>
-    /// The service (004) through RestoreClientController, with RestoreService started by its OnStart
-    /// and stopped by its OnStop as mono-service does it; a stop also frees its Remoting port, as
-    /// the end of its process would.
-    /// </summary>
+    /// <summary>The service (004) through RestoreClientController.</summary>
     public class ServiceTests : IDisposable
     {
         private const string UncBackup = @"\\fileserver\backups\sales.bak";
         private static readonly DateTime Day = new DateTime(2026, 3, 2, 8, 0, 0);
-        private static readonly string DataFolder = string.Format(@"{0}\SelsaRen\SelsaRenRestore", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
-        private static readonly string ConfigFile = DataFolder + @"\RestoreConfig.cfg";
-        private static readonly string CredentialsFile = DataFolder + @"\RestoreServerCredentials.cfg";
+        private static readonly string ConfigFile = ServiceHost.DataFolder + @"\RestoreConfig.cfg";
+        private static readonly string CredentialsFile = ServiceHost.DataFolder + @"\RestoreServerCredentials.cfg";
 
         private readonly SqlServerFixture m_sql = new SqlServerFixture();
-        private RestoreService m_service;
-
-        static ServiceTests()
-        {
-            // What Main does before it hands the service to mono-service.
-            typeof(RestoreService).Assembly.GetType("SelsaRen.Restore.Service.Program")
-                .GetMethod("ConfigureAndInitializeEngine", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-        }
+        private readonly ServiceHost m_service;
 
         public ServiceTests()
         {
-            File.Delete(ConfigFile);
-            File.Delete(CredentialsFile);
             File.WriteAllText(m_sql.Data.File("shares.txt"), "fileserver backup s3cret\n");
             Environment.SetEnvironmentVariable("SELSAREN_SHARE_ACCOUNTS", m_sql.Data.File("shares.txt"));
-            StartService();
+            m_service = new ServiceHost();
         }
 
         public void Dispose()
         {
-            StopService();
+            m_service.Dispose();
             File.Delete(UncBackup);
             m_sql.Dispose();
         }
 
         [DllImport("mpr.dll")]
         private static extern int WNetCancelConnection2(string name, int flags, bool force);
-
-        private void StartService()
-        {
-            m_service = new RestoreService();
-            typeof(ServiceBase).GetMethod("OnStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_service, new object[] { new string[0] });
-        }
-
-        private void StopService()
-        {
-            if (m_service == null)
-            {
-                return;
-            }
-            typeof(ServiceBase).GetMethod("OnStop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_service, null);
-            RemotingServer.Release((MarshalByRefObject)typeof(RestoreService).GetField("m_restoreController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_service));
-            m_service = null;
-        }
 
         private ConnectionInfo Connection(string database = null)
         {
@@ -98,7 +67,7 @@ namespace SelsaRen.Tests
         public void StartedServiceAnswersAndWritesItsLog()
         {
             Assert.Empty(RestoreClientController.GetActiveDatabases());
-            Assert.Contains("entered running state", File.ReadAllText(DataFolder + @"\LOG/SelsaRen.Restore.Service.log"));
+            Assert.Contains("entered running state", File.ReadAllText(ServiceHost.DataFolder + @"\LOG/SelsaRen.Restore.Service.log"));
         }
 
         [Fact]
@@ -158,11 +127,11 @@ namespace SelsaRen.Tests
             RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "s3cret"));
             uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
 
-            StopService();
+            m_service.Stop();
             Assert.Equal(id, Utility.LoadConfiguration(ConfigFile).Single().RestoredDatabaseId);
             Assert.Throws<InvalidOperationException>(() => Restore.Engine.UpdatePidWhiteList());
 
-            StartService();
+            m_service.Start();
             var reloaded = RestoreClientController.GetActiveDatabases().Single();
             Assert.Equal("Virtual_Sales", reloaded.RestoredDatabaseName);
             Assert.NotEqual(id, reloaded.RestoredDatabaseId);
@@ -196,13 +165,13 @@ namespace SelsaRen.Tests
         {
             RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
             var mounted = RestoreClientController.GetActiveDatabases().Single();
-            StopService();
+            m_service.Stop();
 
             Directory.Delete(string.Format(@"{0}\{1}", mounted.RestorePath, mounted.RestoreGuid), true);
-            StartService();
+            m_service.Start();
 
             Assert.Empty(RestoreClientController.GetActiveDatabases());
-            Assert.Contains("Failed to initialize old configuration", File.ReadAllText(DataFolder + @"\LOG/SelsaRen.Restore.Service.log"));
+            Assert.Contains("Failed to initialize old configuration", File.ReadAllText(ServiceHost.DataFolder + @"\LOG/SelsaRen.Restore.Service.log"));
         }
     }
 }
