@@ -3,7 +3,6 @@
 // selected page its visible groups with a button for each visible item; a click raises ItemClick.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -96,23 +95,11 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>Items shown in a group or a status bar; a change of the list or of an item shows at once.</summary>
-    public class BarItemLinkCollection : Collection<BarItem>
+    public class BarItemLinkCollection : ItemCollection<BarItem>
     {
-        internal event EventHandler Changed;
-
-        protected override void InsertItem(int index, BarItem item)
+        public BarItemLinkCollection()
+            : base((item, changed) => item.Changed += (sender, e) => changed())
         {
-            base.InsertItem(index, item);
-            item.Changed += (sender, e) => OnChanged();
-            OnChanged();
-        }
-
-        internal void OnChanged()
-        {
-            if (Changed != null)
-            {
-                Changed(this, EventArgs.Empty);
-            }
         }
     }
 }
@@ -161,31 +148,11 @@ namespace DevExpress.XtraBars.Ribbon
         }
     }
 
-    public class RibbonPageGroupCollection : Collection<RibbonPageGroup>
+    public class RibbonPageGroupCollection : ItemCollection<RibbonPageGroup>
     {
-        internal event EventHandler Changed;
-
-        public void AddRange(RibbonPageGroup[] groups)
+        public RibbonPageGroupCollection()
+            : base((group, changed) => group.ItemLinks.Changed += changed)
         {
-            foreach (var group in groups)
-            {
-                Add(group);
-            }
-        }
-
-        protected override void InsertItem(int index, RibbonPageGroup item)
-        {
-            base.InsertItem(index, item);
-            item.ItemLinks.Changed += (sender, e) => OnChanged();
-            OnChanged();
-        }
-
-        internal void OnChanged()
-        {
-            if (Changed != null)
-            {
-                Changed(this, EventArgs.Empty);
-            }
         }
     }
 
@@ -215,35 +182,16 @@ namespace DevExpress.XtraBars.Ribbon
         }
     }
 
-    public class RibbonPageCollection : Collection<RibbonPage>
+    public class RibbonPageCollection : ItemCollection<RibbonPage>
     {
-        internal event EventHandler Changed;
-
-        public void AddRange(RibbonPage[] pages)
+        public RibbonPageCollection()
+            : base((page, changed) => page.Groups.Changed += changed)
         {
-            foreach (var page in pages)
-            {
-                Add(page);
-            }
-        }
-
-        protected override void InsertItem(int index, RibbonPage item)
-        {
-            base.InsertItem(index, item);
-            item.Groups.Changed += (sender, e) => Changed(this, EventArgs.Empty);
-            Changed(this, EventArgs.Empty);
         }
     }
 
-    public class RibbonBarItemCollection : Collection<BarItem>
+    public class RibbonBarItemCollection : ItemCollection<BarItem>
     {
-        public void AddRange(BarItem[] items)
-        {
-            foreach (var item in items)
-            {
-                Add(item);
-            }
-        }
     }
 
     public class RibbonControl : Control, ISupportInitialize
@@ -261,7 +209,7 @@ namespace DevExpress.XtraBars.Ribbon
             Height = 130;
             Items = new RibbonBarItemCollection();
             Pages = new RibbonPageCollection();
-            Pages.Changed += (sender, e) => Rebuild();
+            Pages.Changed += Rebuild;
             Toolbar = new RibbonQuickAccessToolbar();
             ExpandCollapseItem = new BarButtonItem();
             Controls.Add(m_groups);
@@ -389,7 +337,7 @@ namespace DevExpress.XtraBars.Ribbon
             Dock = DockStyle.Bottom;
             Height = 23;
             ItemLinks = new BarItemLinkCollection();
-            ItemLinks.Changed += (sender, e) => Rebuild();
+            ItemLinks.Changed += Rebuild;
             Controls.Add(m_items);
         }
 

@@ -3,7 +3,6 @@
 // and the control's extra width and height go to the items that cross its middle.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -110,15 +109,8 @@ namespace DevExpress.XtraLayout
     {
     }
 
-    public class LayoutItemCollection : Collection<BaseLayoutItem>
+    public class LayoutItemCollection : ItemCollection<BaseLayoutItem>
     {
-        public void AddRange(BaseLayoutItem[] items)
-        {
-            foreach (var item in items)
-            {
-                Add(item);
-            }
-        }
     }
 
     public class LayoutControlGroup : BaseLayoutItem

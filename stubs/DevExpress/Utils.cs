@@ -60,6 +60,56 @@ namespace DevExpress.Utils
     {
     }
 
+    /// <summary>A list the designers fill with AddRange; its owner hears of new items and of changes to them.</summary>
+    public class ItemCollection<T> : System.Collections.ObjectModel.Collection<T>
+    {
+        private readonly Action<T, Action> m_watch;
+
+        public ItemCollection()
+        {
+        }
+
+        /// <param name="watch">Given each new item, and the action to call when the item changes.</param>
+        internal ItemCollection(Action<T, Action> watch)
+        {
+            m_watch = watch;
+        }
+
+        internal event Action<T> Added;
+
+        internal event Action Changed;
+
+        public void AddRange(T[] items)
+        {
+            foreach (var item in items)
+            {
+                Add(item);
+            }
+        }
+
+        internal void OnChanged()
+        {
+            if (Changed != null)
+            {
+                Changed();
+            }
+        }
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            if (m_watch != null)
+            {
+                m_watch(item, OnChanged);
+            }
+            if (Added != null)
+            {
+                Added(item);
+            }
+            OnChanged();
+        }
+    }
+
     public class KeyShortcut
     {
         public KeyShortcut(Keys key)

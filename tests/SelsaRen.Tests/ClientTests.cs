@@ -32,21 +32,14 @@ namespace SelsaRen.Tests
             m_sql.Dispose();
         }
 
-        private RestoreParameters Parameters(string name)
-        {
-            var backups = Restore.Engine.CreateBackupSource(m_sql.Data.WriteBackup(name + ".bak", new BackupSet("Database", Day)));
-            Directory.CreateDirectory(m_sql.Data.File("restore"));
-            return new RestoreParameters(m_sql.ServerName, name, backups, m_sql.Data.File("restore"));
-        }
-
         [Fact]
         public void RefreshBackupsListsHistoryOfflineAndMountedOnlineUntilTheServiceIsDown()
         {
-            RestoreOptions.Instance.History.Add(Parameters("Old"));
+            RestoreOptions.Instance.History.Add(m_sql.Parameters("Old"));
             using (var service = new ServiceHost())
             {
                 var info = new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
-                RestoreClientController.AttachDatabase(info, Parameters("Mounted"), null);
+                RestoreClientController.AttachDatabase(info, m_sql.Parameters("Mounted"), null);
 
                 Assert.True(RestoreEngine.Instance.RefreshBackups());
                 Assert.Equal(new[] { "Old:False", "Mounted:True" }, RestoreEngine.Instance.Backups.Select(b => b.DatabaseName + ":" + b.Online));

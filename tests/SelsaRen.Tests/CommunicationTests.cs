@@ -25,17 +25,10 @@ namespace SelsaRen.Tests
             m_sql.Dispose();
         }
 
-        private RestoreParameters Parameters(string name)
-        {
-            var backups = Restore.Engine.CreateBackupSource(m_sql.Data.WriteBackup(name + ".bak", new BackupSet("Database", Day)));
-            Directory.CreateDirectory(m_sql.Data.File("restore"));
-            return new RestoreParameters(m_sql.ServerName, name, backups, m_sql.Data.File("restore"));
-        }
-
         [Fact]
         public void ConfigurationAndCredentialsFilesRoundTripEncrypted()
         {
-            var saved = Parameters("Virtual_Sales");
+            var saved = m_sql.Parameters("Virtual_Sales");
             saved.RestoredDatabaseId = 7;
             Utility.SaveConfiguration(new[] { saved }, m_sql.Data.File("config.cfg"));
             Utility.SaveServerCredentials(new[] { new ServerCredentials("fileserver", "backup", "s3cret") }, m_sql.Data.File("credentials.cfg"));
@@ -59,7 +52,7 @@ namespace SelsaRen.Tests
         public void ConfigurationSavedUnderTheOldEngineAssemblyNameLoads()
         {
             var stream = new MemoryStream();
-            new BinaryFormatter { Binder = new OldEngineNames() }.Serialize(stream, new List<RestoreParameters> { Parameters("Old") });
+            new BinaryFormatter { Binder = new OldEngineNames() }.Serialize(stream, new List<RestoreParameters> { m_sql.Parameters("Old") });
             var crypto = (SymmetricAlgorithm)typeof(Utility).GetMethod("GetCryptoAlgorithm", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             using (var file = File.Create(m_sql.Data.File("old.cfg")))
             using (var encrypted = new CryptoStream(file, crypto.CreateEncryptor(), CryptoStreamMode.Write))
@@ -129,7 +122,7 @@ namespace SelsaRen.Tests
                 });
 
                 var info = new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
-                uint id = RestoreClientController.AttachDatabase(info, Parameters("Remote"), progress => { });
+                uint id = RestoreClientController.AttachDatabase(info, m_sql.Parameters("Remote"), progress => { });
 
                 Assert.Equal(5u, id);
                 Assert.DoesNotContain("model", m_sql.Databases());

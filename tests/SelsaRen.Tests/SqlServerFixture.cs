@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.IO;
+using SelsaRen.Restore;
 using SelsaRen.Log.Database;
 using SqlServerStandIn;
 
@@ -31,6 +33,14 @@ namespace SelsaRen.Tests
         public ConnectionProperties Properties()
         {
             return new ConnectionProperties { server = ServerName, database = "master", user = Login, password = Password, application = "tests" };
+        }
+
+        /// <summary>The parameters of a database restored from one full backup, to the fixture's restore folder.</summary>
+        public RestoreParameters Parameters(string name)
+        {
+            var backups = SelsaRen.Restore.Engine.CreateBackupSource(Data.WriteBackup(name + ".bak", new BackupSet("Database", new DateTime(2026, 3, 2, 8, 0, 0))));
+            Directory.CreateDirectory(Data.File("restore"));
+            return new RestoreParameters(ServerName, name, backups, Data.File("restore"));
         }
 
         /// <summary>Runs statements as the engine's callers do: one connection each, errors thrown.</summary>
