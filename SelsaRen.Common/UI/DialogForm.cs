@@ -25,7 +25,7 @@ namespace SelsaRen.Common.UI.Forms
         {
             var rows = m_rows.GetPreferredSize(System.Drawing.Size.Empty);
             var buttons = m_buttons.GetPreferredSize(System.Drawing.Size.Empty);
-            ClientSize = new System.Drawing.Size(Math.Max(360, Math.Max(rows.Width, buttons.Width)), rows.Height + buttons.Height);
+            ClientSize = new System.Drawing.Size(Math.Max(420, Math.Max(rows.Width, buttons.Width)), rows.Height + buttons.Height);
             base.OnLoad(e);
         }
 
