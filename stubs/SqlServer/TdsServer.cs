@@ -16,11 +16,9 @@ namespace SqlServerStandIn
     {
         private const byte PacketSqlBatch = 0x01;
         private const byte PacketRpc = 0x03;
-        private const byte PacketReply = 0x04;
         private const byte PacketAttention = 0x06;
         private const byte PacketLogin7 = 0x10;
         private const byte PacketPrelogin = 0x12;
-        private const int PacketSize = 4096;
         private const string ServerName = "SQLSTANDIN";
 
         private readonly TcpListener m_listener;
@@ -219,7 +217,7 @@ namespace SqlServerStandIn
             reply.EnvChange(1, session.Database, "master");
             reply.Info(5701, string.Format("Changed database context to '{0}'.", session.Database));
             reply.CollationChange();
-            reply.EnvChange(4, PacketSize.ToString(), PacketSize.ToString());
+            reply.EnvChange(4, TokenWriter.PacketSize.ToString(), TokenWriter.PacketSize.ToString());
             reply.LoginAck(ServerName, m_catalog.ProductVersion);
             reply.Done(0, 0);
             return true;
@@ -320,7 +318,7 @@ namespace SqlServerStandIn
     /// <summary>Writes the tokens of a reply and sends them in packets of the negotiated size.</summary>
     public class TokenWriter
     {
-        private const int PacketSize = 4096;
+        public const int PacketSize = 4096;
         private readonly Stream m_stream;
         private readonly MemoryStream m_buffer = new MemoryStream();
         private byte m_packetId = 1;
