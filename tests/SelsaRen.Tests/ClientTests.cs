@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using SelsaRen.Activation;
-using SelsaRen.Common.Cli;
+using SelsaRen.Common.Db;
 using SelsaRen.Common.Misc;
 using SelsaRen.Common.UpdaterService;
 using SelsaRen.Restore;
@@ -126,18 +126,82 @@ namespace SelsaRen.Tests
             File.Delete("/tmp/selsaren-tests-version.txt");
         }
 
-        [Fact]
-        public void AddItemCliReadsTheSetsAndSelectsTheGivenPositions()
+        /// <summary>Runs the client's Main as the console version is started; gives its exit code and its standard error.</summary>
+        private static Tuple<int, string> RunClient(params string[] args)
         {
-            var file = m_sql.Data.WriteBackup("cli.bak", new BackupSet("Database", Day), new BackupSet("TransactionLog", Day.AddHours(1)) { Position = 2 });
-            var backups = new RestoreBackupFileCollection();
+            var error = new StringWriter();
+            var standardError = Console.Error;
+            Console.SetError(error);
+            try
+            {
+                var main = typeof(RestoreEngine).Assembly.GetType("SelsaRen.Restore.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+                return Tuple.Create((int)main.Invoke(null, new object[] { args }), error.ToString());
+            }
+            finally
+            {
+                Console.SetError(standardError);
+            }
+        }
 
-            backups.AddItemCli(file, new List<ulong> { 2 });
+        /// <summary>The login the wizard's login step saves, with "Remember password".</summary>
+        private void SaveLastSession()
+        {
+            RestoreOptions.Instance.LastUsedSession = new CurrentSession { ServerName = m_sql.ServerName, Login = SqlServerFixture.Login, Password = SqlServerFixture.Password, StoreEncryptedPassword = true };
+            RestoreOptions.Instance.Serialize();
+        }
 
-            Assert.Equal(new[] { "Database:False", "TransactionLog:True" }, backups.AllBackupSets.Select(set => set.BackupType.Replace("Full", "Database") + ":" + set.Selected));
-            var error = Assert.Throws<CliException>(() => backups.AddItemCli(m_sql.Data.File("missing.bak"), null));
-            Assert.Equal(1, error.ExitCode);
-            Assert.Single(backups);
+        [Fact]
+        public void ConsoleAttachMountsTheChosenSetsUnderTheFirstFilesNameWhileTheTrialRuns()
+        {
+            SaveLastSession();
+            var full = m_sql.Data.WriteBackup("sales_full.bak", new BackupSet("Database", Day));
+            var logs = m_sql.Data.WriteBackup("sales_logs.trn", new BackupSet("TransactionLog", Day.AddHours(1)), new BackupSet("TransactionLog", Day.AddHours(2)) { Position = 2 });
+            var manager = DllActivationManager<Restore2016ActivationManager>.Instance;
+            using (new ServiceHost())
+            {
+                Assert.Equal(0, RunClient("--attach", full, logs + "=1").Item1);
+
+                var mounted = RestoreClientController.GetActiveDatabases().Single();
+                Assert.Equal("sales_full", mounted.RestoredDatabaseName);
+                Assert.Equal(new[] { Day, Day.AddHours(1) }, mounted.Backups.Select(backup => backup.StartDate));
+                Assert.Contains("sales_full", m_sql.Databases());
+
+                var taken = RunClient("--attach", full);
+                Assert.NotEqual(0, taken.Item1);
+                Assert.Contains("already exists", taken.Item2);
+                File.WriteAllText(m_sql.Data.File("foreign.bak"), "not a backup");
+                var foreign = RunClient("--attach", m_sql.Data.File("foreign.bak"));
+                Assert.Equal(1, foreign.Item1);
+                Assert.NotEmpty(foreign.Item2.Trim());
+
+                File.WriteAllText(manager.TrialFile, "not a date");
+                var expired = RunClient("--attach", m_sql.Data.WriteBackup("other.bak", new BackupSet("Database", Day) { Database = "Other" }));
+                File.Delete(manager.TrialFile);
+                Assert.NotEqual(0, expired.Item1);
+                Assert.DoesNotContain("other", m_sql.Databases());
+            }
+            Assert.Equal(2, RunClient("--attach").Item1);
+        }
+
+        [Fact]
+        public void ConsoleDetachTakesTheNamedDatabaseOfflineEvenAfterTheTrial()
+        {
+            SaveLastSession();
+            var manager = DllActivationManager<Restore2016ActivationManager>.Instance;
+            using (new ServiceHost())
+            {
+                var info = new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
+                RestoreClientController.AttachDatabase(info, m_sql.Parameters("Detached"), null);
+                File.WriteAllText(manager.TrialFile, "not a date");
+
+                Assert.Equal(0, RunClient("--detach", "detached").Item1);
+                File.Delete(manager.TrialFile);
+
+                Assert.DoesNotContain("Detached", m_sql.Databases());
+                Assert.Empty(RestoreClientController.GetActiveDatabases());
+                Assert.Contains(RestoreOptions.Instance.History, database => database.RestoredDatabaseName == "Detached");
+                Assert.NotEqual(0, RunClient("--detach", "nothing_here").Item1);
+            }
         }
     }
 }

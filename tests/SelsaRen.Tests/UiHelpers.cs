@@ -87,13 +87,6 @@ namespace SelsaRen.Tests
         public static readonly string DataFolder = string.Format(@"{0}\SelsaRen\SelsaRenRestore", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
         private RestoreService m_service;
 
-        static ServiceHost()
-        {
-            // What Main does before it hands the service to mono-service.
-            typeof(RestoreService).Assembly.GetType("SelsaRen.Restore.Service.Program")
-                .GetMethod("ConfigureAndInitializeEngine", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-        }
-
         public ServiceHost()
         {
             File.Delete(DataFolder + @"\RestoreConfig.cfg");
@@ -103,6 +96,9 @@ namespace SelsaRen.Tests
 
         public void Start()
         {
+            // What Main does before it hands the service to mono-service.
+            typeof(RestoreService).Assembly.GetType("SelsaRen.Restore.Service.Program")
+                .GetMethod("ConfigureAndInitializeEngine", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             m_service = new RestoreService();
             typeof(ServiceBase).GetMethod("OnStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_service, new object[] { new string[0] });
         }
