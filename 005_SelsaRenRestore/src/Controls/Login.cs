@@ -1,5 +1,6 @@
 using SelsaRen.Common.UI.Controls;
 using SelsaRen.Restore.Classes;
+using SelsaRen.Restore.Properties;
 
 namespace SelsaRen.Restore.Controls
 {
@@ -15,7 +16,7 @@ namespace SelsaRen.Restore.Controls
 
         public override string HeaderText
         {
-            get { return "Connect to SQL Server"; }
+            get { return GuiStrings.LoginWizardHeader; }
         }
 
         protected override void Initialize()

@@ -21,7 +21,10 @@ namespace SelsaRen.Restore.Controls
             m_interval.SelectedIndexChanged += (sender, e) => { m_timeline.TimeInterval = (TimeInterval)m_interval.SelectedItem; UpdateButtons(); };
             m_left.Click += (sender, e) => { m_timeline.GoLeft(); UpdateButtons(); };
             m_right.Click += (sender, e) => { m_timeline.GoRight(); UpdateButtons(); };
-            m_moment.CloseUp += (sender, e) => m_timeline.SetCurrentDateTime(m_moment.Value);
+            // A moment chosen from the drop-down or typed in counts; the timeline moves it into the backups' reach.
+            EventHandler takeMoment = (sender, e) => { m_selected = m_moment.Value; m_timeline.SetCurrentDateTime(m_moment.Value); };
+            m_moment.CloseUp += takeMoment;
+            m_moment.Validated += takeMoment;
             m_timeline.DateTimeChanged += moment =>
             {
                 m_selected = moment;
@@ -29,14 +32,14 @@ namespace SelsaRen.Restore.Controls
             };
 
             var bar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
-            bar.Controls.AddRange(new Control[] { new Label { Text = "Restore to:", AutoSize = true, Anchor = AnchorStyles.Left }, m_moment, m_interval, m_left, m_right });
+            bar.Controls.AddRange(new Control[] { new Label { Text = GuiStrings.PointInTimeRestoreTo, AutoSize = true, Anchor = AnchorStyles.Left }, m_moment, m_interval, m_left, m_right });
             Controls.Add(m_timeline);
             Controls.Add(bar);
         }
 
         public override string HeaderText
         {
-            get { return "Select the point in time"; }
+            get { return GuiStrings.PointInTimeHeader; }
         }
 
         protected override void Initialize()

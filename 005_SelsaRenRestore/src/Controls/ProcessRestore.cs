@@ -8,6 +8,7 @@ using SelsaRen.Common.Logging;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Restore.Classes;
 using SelsaRen.Restore.Communication;
+using SelsaRen.Restore.Properties;
 
 namespace SelsaRen.Restore.Controls
 {
@@ -35,17 +36,17 @@ namespace SelsaRen.Restore.Controls
         public void ShowAttach(CurrentSession session, RestoreParameters parameters, string databaseName)
         {
             string name = databaseName ?? parameters.RestoredDatabaseName;
-            Run("Attaching " + name, () => RestoreEngine.Instance.AttachVirtualDatabase(session, parameters, name, ProgressChanged));
+            Run(string.Format(GuiStrings.ProcessAttachingFmt, name), () => RestoreEngine.Instance.AttachVirtualDatabase(session, parameters, name, ProgressChanged));
         }
 
         public void ShowDetach(CurrentSession session, RestoreParameters parameters)
         {
-            Run("Detaching " + parameters.RestoredDatabaseName, () => RestoreEngine.Instance.DetatchVirtualDatabase(session, parameters));
+            Run(string.Format(GuiStrings.ProcessDetachingFmt, parameters.RestoredDatabaseName), () => RestoreEngine.Instance.DetatchVirtualDatabase(session, parameters));
         }
 
         public void ShowDetachAll(CurrentSession session, List<RestoreParameters> parameters)
         {
-            Run("Detaching the databases of " + session.ServerName, () =>
+            Run(string.Format(GuiStrings.ProcessDetachingAllFmt, session.ServerName), () =>
             {
                 for (int i = 0; i < parameters.Count; i++)
                 {
@@ -60,7 +61,7 @@ namespace SelsaRen.Restore.Controls
         {
             m_caption.Text = caption;
             m_progress.Position = 0;
-            m_description.Text = "Please wait...";
+            m_description.Text = GuiStrings.PleaseWait;
             if (OnProgressStart != null)
             {
                 OnProgressStart();

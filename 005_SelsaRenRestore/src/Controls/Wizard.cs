@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using SelsaRen.Common.Db;
 using SelsaRen.Restore.Classes;
 using SelsaRen.Restore.Forms;
+using SelsaRen.Restore.Properties;
 
 namespace SelsaRen.Restore.Controls
 {
@@ -13,9 +14,9 @@ namespace SelsaRen.Restore.Controls
         private readonly Label m_header = new Label { Dock = DockStyle.Top, Height = 36, Padding = new Padding(8, 8, 0, 0) };
         private readonly Panel m_page = new Panel { Dock = DockStyle.Fill, Padding = new Padding(8) };
         private readonly FlowLayoutPanel m_buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Padding = new Padding(6) };
-        private readonly Button m_cancel = new Button { Text = "Cancel", AutoSize = true };
-        private readonly Button m_next = new Button { Text = "Next >", AutoSize = true };
-        private readonly Button m_previous = new Button { Text = "< Previous", AutoSize = true };
+        private readonly Button m_cancel = new Button { Text = GuiStrings.WizardCancel, AutoSize = true };
+        private readonly Button m_next = new Button { Text = GuiStrings.WizardNext, AutoSize = true };
+        private readonly Button m_previous = new Button { Text = GuiStrings.WizardPrevious, AutoSize = true };
         private readonly Login m_login = new Login { Dock = DockStyle.Fill };
         private readonly DatasourceSelection m_backups = new DatasourceSelection { Dock = DockStyle.Fill };
         private readonly PointInTime m_pointInTime = new PointInTime { Dock = DockStyle.Fill };

@@ -16,18 +16,18 @@ namespace SelsaRen.Restore.Forms
         private readonly TextBox m_password = new TextBox { Width = 220, UseSystemPasswordChar = true };
 
         public ServerLoginForm(string serverName)
-            : base("Credentials for " + serverName)
+            : base(string.Format(GuiStrings.ServerCredentialsTitleFmt, serverName))
         {
-            AddRow(null, new Label { Text = string.Format("The backups on \\\\{0} need a user to read them.", serverName), AutoSize = true });
-            AddRow("User:", m_user);
-            AddRow("Password:", m_password);
+            AddRow(null, new Label { Text = string.Format(GuiStrings.ServerCredentialsNeededFmt, serverName), AutoSize = true });
+            AddRow(GuiStrings.ServerCredentialsUser, m_user);
+            AddRow(GuiStrings.ServerCredentialsPassword, m_password);
             AddOkCancel(() =>
             {
                 if (RestoreEngine.Instance.AddCredentials(new ServerCredentials(serverName, m_user.Text, m_password.Text)))
                 {
                     return true;
                 }
-                MetroMessage.Warning(this, string.Format("\\\\{0} did not accept the user and password.", serverName), MessageBoxButtons.OK);
+                MetroMessage.Warning(this, string.Format(GuiStrings.ServerCredentialsRefusedFmt, serverName), MessageBoxButtons.OK);
                 return false;
             });
         }
@@ -42,8 +42,8 @@ namespace SelsaRen.Restore.Forms
             : base(GuiStrings.MainFormTitle)
         {
             m_name.Text = databaseName;
-            AddRow(null, new Label { Text = string.Format("A database named {0} is already on the server. Attach it under another name:", databaseName), AutoSize = true, MaximumSize = new System.Drawing.Size(360, 0) });
-            AddRow("Name:", m_name);
+            AddRow(null, new Label { Text = string.Format(GuiStrings.RenameDatabaseFmt, databaseName), AutoSize = true, MaximumSize = new System.Drawing.Size(360, 0) });
+            AddRow(GuiStrings.RenameDatabaseName, m_name);
             AddOkCancel(() =>
             {
                 if (m_name.Text.Trim().Length == 0 || m_name.Text.IndexOfAny(new[] { '[', ']' }) >= 0)
@@ -84,7 +84,7 @@ namespace SelsaRen.Restore.Forms
             m_theme.Items.AddRange(Theming.Themes.Cast<object>().ToArray());
             m_theme.SelectedItem = options.Theme;
 
-            var browse = new Button { Text = "...", Width = 30 };
+            var browse = new Button { Text = GuiStrings.Browse, Width = 30 };
             browse.Click += (sender, e) =>
             {
                 using (var dialog = new FolderBrowserDialog { SelectedPath = m_restorePath.Text })
@@ -97,8 +97,8 @@ namespace SelsaRen.Restore.Forms
             };
             var folder = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = Padding.Empty };
             folder.Controls.AddRange(new Control[] { m_restorePath, browse });
-            AddRow("Restore folder:", folder);
-            AddRow("Theme:", m_theme);
+            AddRow(GuiStrings.DatabaseOptionsRestorePath, folder);
+            AddRow(GuiStrings.DatabaseOptionsTheme, m_theme);
             AddOkCancel(() =>
             {
                 if (!System.IO.Directory.Exists(m_restorePath.Text))
