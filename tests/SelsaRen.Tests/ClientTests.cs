@@ -3,19 +3,27 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Diagnostics;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraTreeList;
 using ICSharpCode.SharpZipLib.Zip;
 using SelsaRen.Activation;
 using SelsaRen.Common.Db;
+using SelsaRen.Common.Logging;
 using SelsaRen.Common.Misc;
 using SelsaRen.Common.UpdaterService;
 using SelsaRen.Restore;
 using SelsaRen.Restore.Classes;
 using SelsaRen.Restore.Communication;
+using SelsaRen.Restore.Controls;
+using SelsaRen.Restore.Forms;
 using Xunit;
 
 namespace SelsaRen.Tests
 {
-    /// <summary>The client's jobs that run without clicks (005 with the common and activation libraries).</summary>
+    /// <summary>The client (005 with the common and activation libraries): its main window, its ribbon's tools and its console version.</summary>
     public class ClientTests : IDisposable
     {
         private static readonly DateTime Day = new DateTime(2026, 3, 2, 8, 0, 0);
@@ -32,22 +40,55 @@ namespace SelsaRen.Tests
             m_sql.Dispose();
         }
 
-        [Fact]
-        public void RefreshBackupsListsHistoryOfflineAndMountedOnlineUntilTheServiceIsDown()
+        private ConnectionInfo Connection()
         {
-            RestoreOptions.Instance.History.Add(m_sql.Parameters("Old"));
-            using (var service = new ServiceHost())
+            return new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
+        }
+
+        [Fact]
+        public void MainWindowShowsEachServersDatabasesOnlineFirstWithTheirDetailsAndTheTrial()
+        {
+            File.Delete(DllActivationManager<Restore2016ActivationManager>.Instance.TrialFile);
+            Utility.SaveConfiguration(new[] { m_sql.Parameters("Old") }, FileSystem.HistoryConfigurationName);
+            using (new ServiceHost())
             {
-                var info = new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
-                RestoreClientController.AttachDatabase(info, m_sql.Parameters("Mounted"), null);
+                var mounted = m_sql.Parameters("Mounted");
+                RestoreClientController.AttachDatabase(Connection(), mounted, null);
+                var notices = new List<string>();
+                Ui.Run(() =>
+                {
+                    using (var main = Ui.OpenMainForm())
+                    {
+                        var grid = Ui.Field<MainGrid>(main, "mainGrid");
+                        var tree = Ui.Field<TreeList>(grid, "tlMain");
+                        Assert.Equal(m_sql.ServerName, Ui.Caption(tree, tree.Nodes.Single()));
+                        Assert.Equal(new[] { "Mounted", "Old" }, tree.Nodes[0].Nodes.Select(node => Ui.Caption(tree, node)));
 
-                Assert.True(RestoreEngine.Instance.RefreshBackups());
-                Assert.Equal(new[] { "Old:False", "Mounted:True" }, RestoreEngine.Instance.Backups.Select(b => b.DatabaseName + ":" + b.Online));
-
-                service.Stop();
-                Assert.False(RestoreEngine.Instance.RefreshBackups());
-                Assert.Equal(new[] { "Old" }, RestoreEngine.Instance.Backups.Select(b => b.DatabaseName));
+                        tree.FocusedNode = tree.Nodes[0].Nodes[0];
+                        var details = Ui.Field<Details>(grid, "details");
+                        Assert.Equal(mounted.RestorePath, Ui.Field<Control>(details, "lblRestorePath").Text);
+                        Assert.Contains("% saved", Ui.Field<string>(details, "m_diskSpaceText"));
+                        Assert.Equal("Evaluation version: 14 days left", Ui.Field<BarItem>(main, "lblTrial").Caption);
+                    }
+                }, null, form => { notices.Add(Ui.Texts(form)); form.Close(); });
+                Assert.Contains("14 of 14 days left", notices.Single());
             }
+        }
+
+        [Fact]
+        public void WithoutTheServiceTheWindowTriesToStartItOnceThenShowsOnlyHelp()
+        {
+            var messages = new List<string>();
+            Ui.Run(() =>
+            {
+                using (var main = Ui.OpenMainForm())
+                {
+                    Assert.True(Ui.Field<RibbonPage>(main, "rpServiceUnavailable").Visible);
+                    Assert.False(Ui.Field<RibbonPage>(main, "rpHome").Visible);
+                    Assert.False(Ui.Field<MainGrid>(main, "mainGrid").Visible);
+                }
+            }, messages);
+            Assert.Equal(new[] { "The SelsaRen Restore service could not be started." }, messages);
         }
 
         [Fact]
@@ -96,20 +137,96 @@ namespace SelsaRen.Tests
         }
 
         [Fact]
-        public void SendLogsZipsTheClientAndServiceLogs()
+        public void SendLogsZipsTheClientAndServiceLogsAndSaysWhereTheZipIs()
         {
-            Directory.CreateDirectory(m_sql.Data.File("client"));
-            Directory.CreateDirectory(m_sql.Data.File("service"));
-            File.WriteAllText(m_sql.Data.File("client/SelsaRen.Restore.log"), "client log");
-            File.WriteAllText(m_sql.Data.File("service/SelsaRen.Restore.Service.log"), "service log");
+            using (new ServiceHost())
+            {
+            }
+            Logger.LogFolder = Directory.CreateDirectory(Path.Combine(FileSystem.AppDataFolder, "LOG")).FullName;
+            File.WriteAllText(Path.Combine(Logger.LogFolder, "SelsaRen.Restore.log"), "client log");
+            var messages = new List<string>();
 
-            var zip = (string)typeof(RestoreCommon).GetMethod("ZipLogs", BindingFlags.NonPublic | BindingFlags.Static)
-                .Invoke(null, new object[] { m_sql.Data.File("client"), m_sql.Data.File("service") });
+            Ui.Run(() =>
+            {
+                using (var main = new MainForm())
+                {
+                    Ui.Click(main, "btnSendLogs");
+                }
+            }, messages);
 
+            var zip = Path.Combine(FileSystem.AppDataFolder, "MisaTiaLogs.zip");
+            Assert.StartsWith("The logs are in " + zip, messages.Single());
             using (var archive = new ZipFile(zip))
             {
-                Assert.Equal(new[] { "SelsaRen.Restore.log", "SelsaRen.Restore.Service.log" }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(entry => entry.Name));
+                Assert.Equal(new[] { "SelsaRen.Restore.log", "SelsaRen.Restore.Service.log" }, archive.Cast<ZipEntry>().Select(entry => entry.Name));
             }
+        }
+
+        [Fact]
+        public void HelpOpensTheKnowledgeBaseInTheHelpViewer()
+        {
+            var opened = m_sql.Data.File("opened.txt");
+            var viewer = m_sql.Data.File("viewer.sh");
+            File.WriteAllText(viewer, "#!/bin/sh\necho \"$@\" > " + opened + "\n");
+            Process.Start("chmod", "+x " + viewer).WaitForExit();
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+
+            Ui.Run(() =>
+            {
+                using (var main = new MainForm())
+                {
+                    Ui.Click(main, "btnHelp");
+                    Ui.WaitFor(() => File.Exists(opened) && new FileInfo(opened).Length > 0);
+                }
+            });
+
+            Assert.Equal(HelpTopics.KnowledgebaseLink, File.ReadAllText(opened).Trim());
+        }
+
+        [Fact]
+        public void AboutShowsTheVersionAndTheTrial()
+        {
+            File.Delete(DllActivationManager<Restore2016ActivationManager>.Instance.TrialFile);
+            string about = null;
+            Ui.Run(() =>
+            {
+                using (var main = new MainForm())
+                {
+                    Ui.Click(main, "btnAbout");
+                }
+            }, null, form => { about = Ui.Texts(form); form.Close(); });
+
+            Assert.Contains("Version " + ProductInfo.Instance.FormatVersion, about);
+            Assert.Contains("Evaluation version: 14 of 14 days left.", about);
+        }
+
+        [Fact]
+        public void OptionsKeepAnExistingRestoreFolderAndTheTheme()
+        {
+            var options = RestoreOptions.Instance;
+            var folder = Directory.CreateDirectory(m_sql.Data.File("restore")).FullName;
+            var theme = Theming.Themes.First(name => name != options.Theme);
+            var messages = new List<string>();
+            int tries = 0;
+            Ui.Run(() =>
+            {
+                using (var main = new MainForm())
+                {
+                    Ui.Click(main, "btnApplicationOptions");
+                }
+            }, messages, form =>
+            {
+                Ui.Field<TextBox>(form, "m_restorePath").Text = tries++ == 0 ? m_sql.Data.File("missing") : folder;
+                Ui.Field<ComboBox>(form, "m_theme").SelectedItem = theme;
+                ((Button)form.AcceptButton).PerformClick();
+            });
+
+            Assert.Contains("does not exist", messages.Single());
+            Assert.Equal(folder, options.RestorePath);
+            Assert.Equal(theme, options.Theme);
+            Assert.Contains(folder, File.ReadAllText(options.OptionsFileName));
+            options.SetDefaults();
+            options.Serialize();
         }
 
         [Fact]
@@ -190,8 +307,7 @@ namespace SelsaRen.Tests
             var manager = DllActivationManager<Restore2016ActivationManager>.Instance;
             using (new ServiceHost())
             {
-                var info = new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
-                RestoreClientController.AttachDatabase(info, m_sql.Parameters("Detached"), null);
+                RestoreClientController.AttachDatabase(Connection(), m_sql.Parameters("Detached"), null);
                 File.WriteAllText(manager.TrialFile, "not a date");
 
                 Assert.Equal(0, RunClient("--detach", "detached").Item1);

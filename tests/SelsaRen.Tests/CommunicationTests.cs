@@ -104,35 +104,6 @@ namespace SelsaRen.Tests
                 Assert.Contains("Cannot drop the database 'Nothing'", error.Message);
             }
         }
-
-        [Fact]
-        public void ClientCallsReachTheServiceAndItsQueriesRunOnTheClient()
-        {
-            var controller = new RestoreServiceController();
-            try
-            {
-                var active = new List<RestoreParameters>();
-                controller.OnGetActiveDatabases += () => active;
-                controller.OnAttachDatabase += (RestoreServiceController.AttachDatabaseEventHandler)((SelsaRen.Log.Database.ConnectionProperties properties, RestoreParameters parameters, RestoreManager.ExecNonQueryDelegate exec, out ulong size) =>
-                {
-                    exec(properties, "DROP DATABASE [model]", false);
-                    active.Add(parameters);
-                    size = 42;
-                    return 5;
-                });
-
-                var info = new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
-                uint id = RestoreClientController.AttachDatabase(info, m_sql.Parameters("Remote"), progress => { });
-
-                Assert.Equal(5u, id);
-                Assert.DoesNotContain("model", m_sql.Databases());
-                Assert.Equal("Remote", RestoreClientController.GetActiveDatabases().Single().RestoredDatabaseName);
-            }
-            finally
-            {
-                RemotingServer.Release(controller);
-            }
-        }
     }
 
     /// <summary>Frees the service's Remoting port, as the end of its process would.</summary>

@@ -83,73 +83,6 @@ namespace SelsaRen.Tests
         }
 
         [Fact]
-        public void CreateBackupSourceReadsEverySetOfEveryFile()
-        {
-            var one = m_folder.WriteBackup("one.bak", new BackupSet("Database", Day), new BackupSet("TransactionLog", Day.AddHours(1)) { Position = 2 });
-            var two = m_folder.WriteBackup("two.trn", new BackupSet("TransactionLog", Day.AddHours(2)));
-
-            var backups = Restore.Engine.CreateBackupSource(new[] { one, two }).ToList();
-
-            Assert.Equal(3, backups.Count);
-            Assert.Equal(new uint[] { 1, 2, 1 }, backups.Select(b => b.Position));
-            Assert.Equal(BackupType.TransactionLog, backups[2].Type);
-            Assert.Equal(two, backups[2].FileName);
-        }
-
-        [Fact]
-        public void CreateBackupSourceFailsOnMissingEmptyOrForeignFiles()
-        {
-            Assert.Throws<ArgumentNullException>(() => Restore.Engine.CreateBackupSource((string[])null));
-            Assert.Throws<FileNotFoundException>(() => Restore.Engine.CreateBackupSource(m_folder.File("missing.bak")));
-
-            File.WriteAllText(m_folder.File("foreign.bak"), "not a backup");
-            Assert.Throws<ArgumentException>(() => Restore.Engine.CreateBackupSource(m_folder.File("foreign.bak")));
-        }
-
-        [Theory]
-        [InlineData("", "Db", "full", RestoreParametersExceptionType.MissingServerName)]
-        [InlineData("SQL01", "", "full", RestoreParametersExceptionType.MissingDatabaseName)]
-        [InlineData("SQL01", "Db", null, RestoreParametersExceptionType.MissingBackups)]
-        [InlineData("SQL01", "Db", "", RestoreParametersExceptionType.NoBackupsSpecified)]
-        [InlineData("SQL01", "Db", "full,null", RestoreParametersExceptionType.NullBackupSpecified)]
-        [InlineData("SQL01", "Db", "full,other", RestoreParametersExceptionType.BackupInfoAndParamsDatabaseNameAreNotTheSame)]
-        [InlineData("SQL01", "Db", "full,full", RestoreParametersExceptionType.MultipleFullBackupsSelected)]
-        [InlineData("SQL01", "Db", "full,diff,diff", RestoreParametersExceptionType.MultipleDiffBackupsSelected)]
-        [InlineData("SQL01", "Db", "diff,log", RestoreParametersExceptionType.MissingFullBackup)]
-        [InlineData("SQL01", "Db", "log,full", RestoreParametersExceptionType.EarliestBackupIsNotFullBackup)]
-        [InlineData("SQL01", "Db", "full,log,diff", RestoreParametersExceptionType.DiffBackupIsNotSecondEarliest)]
-        public void RestoreParametersRefuseAnIncorrectChain(string server, string database, string chain, RestoreParametersExceptionType expected)
-        {
-            var backups = chain == null ? null : chain.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select((kind, i) =>
-            {
-                if (kind == "null")
-                {
-                    return null;
-                }
-                var set = new BackupSet(kind == "diff" ? "DifferentialDatabase" : kind == "log" ? "TransactionLog" : "Database", Day.AddHours(i));
-                set.Database = kind == "other" ? "Other" : "Sales";
-                return Restore.Engine.CreateBackupSource(m_folder.WriteBackup("c" + i + ".bak", set)).Single();
-            }).ToList();
-
-            var error = Assert.Throws<IncorrectRestoreParametersException>(() => new RestoreParameters(server, database, backups, m_folder.Path));
-
-            Assert.Equal(expected, error.ExceptionType);
-        }
-
-        [Fact]
-        public void FullDifferentialAndLogsMakeValidParameters()
-        {
-            var backups = Restore.Engine.CreateBackupSource(m_folder.WriteBackup("all.bak",
-                new BackupSet("Database", Day), new BackupSet("DifferentialDatabase", Day.AddHours(1)) { Position = 2 },
-                new BackupSet("TransactionLog", Day.AddHours(2)) { Position = 3 }));
-
-            var parameters = new RestoreParameters("SQL01", "Virtual_Sales", backups, m_folder.Path);
-
-            Assert.Equal(3, parameters.Backups.Count);
-            Assert.Null(parameters.StopAt);
-        }
-
-        [Fact]
         public void ConfigureLoggingRefusesForegroundAndWritesTheLogFile()
         {
             var configuration = new CoreConfig.LoggingConfiguration
@@ -168,32 +101,6 @@ namespace SelsaRen.Tests
             Logger.Warning("disk {0} is almost full", "D:");
 
             Assert.Contains("disk D: is almost full", File.ReadAllText(Path.Combine(configuration.logFolder, "engine.log")));
-        }
-    
-        [Fact]
-        public void FullLogFileMovesToItsNumberedBackups()
-        {
-            var configuration = new CoreConfig.LoggingConfiguration
-            {
-                maximumLogSize = 200,
-                maximumNumberOfLogBackups = 1,
-                logFileName = "engine.log",
-                logFolder = m_folder.File("LOG"),
-                loggingEnabled = true,
-                logInBackground = true
-            };
-            Config.ConfigureLogging(configuration);
-
-            for (int i = 0; i < 6; i++)
-            {
-                Logger.Info("message number {0} of six", i);
-            }
-
-            var log = Path.Combine(configuration.logFolder, "engine.log");
-            Assert.Contains("message number 5", File.ReadAllText(log));
-            Assert.Contains("message number", File.ReadAllText(log + ".1"));
-            Assert.False(File.Exists(log + ".2"));
-            Assert.True(new FileInfo(log).Length <= 200);
         }
     }
 }

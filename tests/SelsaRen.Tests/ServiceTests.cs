@@ -20,8 +20,11 @@ namespace SelsaRen.Tests
         private static readonly string ConfigFile = ServiceHost.DataFolder + @"\RestoreConfig.cfg";
         private static readonly string CredentialsFile = ServiceHost.DataFolder + @"\RestoreServerCredentials.cfg";
 
+        private static readonly string LogFile = ServiceHost.DataFolder + @"\LOG/SelsaRen.Restore.Service.log";
+
         private readonly SqlServerFixture m_sql = new SqlServerFixture();
         private readonly ServiceHost m_service;
+        private readonly long m_logStart = File.Exists(LogFile) ? new FileInfo(LogFile).Length : 0;
 
         public ServiceTests()
         {
@@ -35,6 +38,16 @@ namespace SelsaRen.Tests
             m_service.Dispose();
             File.Delete(UncBackup);
             m_sql.Dispose();
+        }
+
+        /// <summary>What the service logged since the test began.</summary>
+        private string NewLog()
+        {
+            using (var log = new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                log.Seek(m_logStart, SeekOrigin.Begin);
+                return new StreamReader(log).ReadToEnd();
+            }
         }
 
         [DllImport("mpr.dll")]
@@ -67,7 +80,7 @@ namespace SelsaRen.Tests
         public void StartedServiceAnswersAndWritesItsLog()
         {
             Assert.Empty(RestoreClientController.GetActiveDatabases());
-            Assert.Contains("entered running state", File.ReadAllText(ServiceHost.DataFolder + @"\LOG/SelsaRen.Restore.Service.log"));
+            Assert.Contains("entered running state", NewLog());
         }
 
         [Fact]
@@ -171,7 +184,7 @@ namespace SelsaRen.Tests
             m_service.Start();
 
             Assert.Empty(RestoreClientController.GetActiveDatabases());
-            Assert.Contains("Failed to initialize old configuration", File.ReadAllText(ServiceHost.DataFolder + @"\LOG/SelsaRen.Restore.Service.log"));
+            Assert.Contains("Failed to initialize old configuration", NewLog());
         }
     }
 }

@@ -8,10 +8,10 @@ using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using SelsaRen.Common.Db;
 using SelsaRen.Common.UI.Controls;
-using SelsaRen.Common.UI.Forms;
 using SelsaRen.Engine;
 using SelsaRen.Restore;
 using SelsaRen.Restore.Classes;
+using SelsaRen.Restore.Communication;
 using SelsaRen.Restore.Controls;
 using SelsaRen.Restore.Forms;
 using Xunit;
@@ -52,59 +52,71 @@ namespace SelsaRen.Tests
             return project;
         }
 
-        private class Step : WizardBase
+        /// <summary>Mounts a database of each name through the service, as an attach does.</summary>
+        private void Mount(params string[] names)
         {
-            public bool Valid = true;
-
-            public override bool ValidateAndSaveData()
+            var connection = new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
+            foreach (var name in names)
             {
-                return Valid;
+                RestoreClientController.AttachDatabase(connection, m_sql.Parameters(name), null);
             }
         }
 
-        [Fact]
-        public void WizardSkipsThePointInTimeStepWithoutTheBoxAndStaysOnAFailingStep()
+        /// <summary>Opens the main window, runs the step on it and waits until the operation it started has ended.</summary>
+        private void OnMainWindow(Action<MainForm, TreeList> step, Action<Form> answer = null, DialogResult reply = DialogResult.Cancel)
         {
-            m_sql.Execute(m_sql.Properties(), string.Format("RESTORE DATABASE [Taken] FROM DISK = N'{0}' WITH FILE = 1, MOVE N'x' TO N'{1}'",
-                m_sql.Data.WriteBackup("taken.bak", new BackupSet("Database", Day)), m_sql.Data.File("taken.mdf")), false);
             Ui.Run(() =>
             {
-                using (var owner = new MainForm())
+                using (var main = Ui.OpenMainForm())
                 {
-                    var steps = new[] { new Step(), new Step(), new Step() };
-                    Func<RestoreProject, WizardModel> start = project =>
-                    {
-                        var model = new WizardModel(owner, project);
-                        model.AddControl(WizardStep.Login, steps[0]);
-                        model.AddControl(WizardStep.ChooseBackupSources, steps[1]);
-                        model.AddControl(WizardStep.PointInTime, steps[2]);
-                        model.InitializeWizard();
-                        return model;
-                    };
-
-                    var wizard = start(Project("Wizarded", new BackupSet("Database", Day)));
-                    Assert.False(wizard.GoNext());
-                    Assert.Equal(WizardStep.ChooseBackupSources, wizard.CurrentStep);
-                    steps[1].Valid = false;
-                    Assert.False(wizard.GoNext());
-                    Assert.Equal(WizardStep.ChooseBackupSources, wizard.CurrentStep);
-                    steps[1].Valid = true;
-                    Assert.True(wizard.GoNext());
-                    Assert.Equal("Wizarded", wizard.Parameters.RestoredDatabaseName);
-
-                    wizard = start(Project("Timed", new BackupSet("Database", Day)));
-                    wizard.PointInTime = true;
-                    wizard.GoNext();
-                    Assert.False(wizard.GoNext());
-                    Assert.Equal(WizardStep.PointInTime, wizard.CurrentStep);
-
-                    wizard = start(Project("Taken", new BackupSet("Database", Day)));
-                    wizard.GoNext();
-                    Assert.False(wizard.GoNext());
-                    Assert.Equal(WizardStep.ChooseBackupSources, wizard.CurrentStep);
+                    step(main, Ui.Field<TreeList>(Ui.Field<MainGrid>(main, "mainGrid"), "tlMain"));
+                    Ui.WaitFor(() => !Ui.Field<Control>(main, "processRestore").Visible);
                 }
-            }, m_messages);
-            Assert.Contains(m_messages, message => message.Contains("Taken already exists"));
+            }, m_messages, answer ?? (form => Ui.Answer(form)), reply);
+        }
+
+        [Fact]
+        public void WizardLogsInTakesTheTickedBackupsAndATypedMomentAndAttaches()
+        {
+            var full = m_sql.Data.WriteBackup("sales.bak", new BackupSet("Database", Day));
+            var logs = m_sql.Data.WriteBackup("sales.trn", new BackupSet("TransactionLog", Day.AddHours(2)), new BackupSet("TransactionLog", Day.AddHours(4)) { Position = 2 });
+            using (new ServiceHost())
+            {
+                OnMainWindow((main, tree) =>
+                {
+                    Ui.Click(main, "btnAddDatabase");
+                    var wizard = Ui.Field<Wizard>(main, "wizard");
+                    var next = Ui.Field<Button>(wizard, "m_next");
+                    var logon = Ui.Field<LogonControl>(Ui.Field<Login>(wizard, "m_login"), "m_logon");
+                    Ui.Field<TextBox>(logon, "m_server").Text = m_sql.ServerName;
+                    Ui.LogIn(logon);
+                    next.PerformClick();
+
+                    var backups = Ui.Field<DatasourceSelection>(wizard, "m_backups");
+                    Ui.Field<Button>(backups, "btnAdd").PerformClick();
+                    Ui.Field<CheckBox>(backups, "chkPointInTime").Checked = true;
+                    Ui.Field<Control>(backups, "txtRestorePath").Text = m_sql.Data.File("restore");
+                    next.PerformClick();
+
+                    var moment = Ui.Field<DateTimePicker>(Ui.Field<PointInTime>(wizard, "m_pointInTime"), "m_moment");
+                    moment.Focus();
+                    moment.Value = Day.AddHours(3);
+                    next.Focus();
+                    next.PerformClick();
+                }, form =>
+                {
+                    if (!Ui.Answer(form))
+                    {
+                        Ui.OpenFiles(form, full, logs);
+                    }
+                });
+            }
+            Assert.Empty(m_messages);
+            Assert.Contains("Virtual_Sales", m_sql.Databases());
+            var attached = RestoreEngine.Instance.Backups.Single(database => database.Online).Parameters;
+            Assert.Equal("Virtual_Sales", attached.RestoredDatabaseName);
+            Assert.Equal(Day.AddHours(3), attached.StopAt);
+            Assert.Equal(new[] { Day, Day.AddHours(2), Day.AddHours(4) }, attached.Backups.Select(backup => backup.StartDate));
         }
 
         [Fact]
@@ -197,42 +209,93 @@ namespace SelsaRen.Tests
         [Fact]
         public void DatabaseFromHistoryWhoseNameIsTakenAttachesUnderTheNewName()
         {
-            var history = new RestoreParameters(m_sql.ServerName, "Orders",
-                Restore.Engine.CreateBackupSource(m_sql.Data.WriteBackup("orders.bak", new BackupSet("Database", Day))), m_sql.Data.File("restore"));
-            RestoreOptions.Instance.History.Add(history);
-            RestoreEngine.Instance.RefreshBackups();
+            Utility.SaveConfiguration(new[] { new RestoreParameters(m_sql.ServerName, "Orders",
+                Restore.Engine.CreateBackupSource(m_sql.Data.WriteBackup("orders.bak", new BackupSet("Database", Day))), m_sql.Data.File("restore")) }, FileSystem.HistoryConfigurationName);
             m_sql.Execute(m_sql.Properties(), string.Format("RESTORE DATABASE [Orders] FROM DISK = N'{0}' WITH FILE = 1, MOVE N'x' TO N'{1}'",
                 m_sql.Data.File("orders.bak"), m_sql.Data.File("orders.mdf")), false);
 
-            string attached = null;
-            Ui.Run(() =>
+            using (new ServiceHost())
             {
-                using (var grid = new MainGrid())
+                OnMainWindow((main, tree) =>
                 {
-                    grid.OnSelectionChanged += (attach, detach, detachAll) => { };
-                    grid.OnShowAttach += (session, parameters) => attached = parameters.RestoredDatabaseName;
-                    grid.Initiatlize();
-                    var tree = Ui.Field<TreeList>(grid, "tlMain");
-                    tree.FocusedNode = tree.Nodes[0].Nodes[0];
-                    grid.PutDatabaseOnline();
-                }
-            }, m_messages, form =>
-            {
-                if (form is FormLogonEx)
+                    tree.FocusedNode = tree.Nodes[0].Nodes.Single(node => Ui.Caption(tree, node) == "Orders");
+                    Ui.Click(main, "btnAttach");
+                }, form =>
                 {
-                    var logon = Ui.Field<LogonControl>(form, "m_logon");
-                    Ui.Field<ComboBox>(logon, "m_authentication").SelectedIndex = 1;
-                    Ui.Field<TextBox>(logon, "m_login").Text = SqlServerFixture.Login;
-                    Ui.Field<TextBox>(logon, "m_password").Text = SqlServerFixture.Password;
-                }
-                else
-                {
-                    Ui.Field<TextBox>(form, "m_name").Text = "Orders_Copy";
-                }
-                ((Button)form.AcceptButton).PerformClick();
-            });
+                    if (!Ui.Answer(form))
+                    {
+                        Ui.Field<TextBox>(form, "m_name").Text = "Orders_Copy";
+                        ((Button)form.AcceptButton).PerformClick();
+                    }
+                });
+                Assert.Equal("Orders_Copy", RestoreClientController.GetActiveDatabases().Single().RestoredDatabaseName);
+            }
+            Assert.Contains("Orders_Copy", m_sql.Databases());
+        }
 
-            Assert.Equal("Orders_Copy", attached);
+        [Fact]
+        public void DetachTakesTheSelectedDatabaseOfflineIntoTheHistory()
+        {
+            using (new ServiceHost())
+            {
+                Mount("Mounted", "Kept");
+                OnMainWindow((main, tree) =>
+                {
+                    tree.FocusedNode = tree.Nodes[0].Nodes.Single(node => Ui.Caption(tree, node) == "Mounted");
+                    Ui.Click(main, "btnDetach");
+                });
+                Assert.Equal("Kept", RestoreClientController.GetActiveDatabases().Single().RestoredDatabaseName);
+            }
+            Assert.DoesNotContain("Mounted", m_sql.Databases());
+            Assert.Contains(RestoreOptions.Instance.History, database => database.RestoredDatabaseName == "Mounted");
+        }
+
+        [Fact]
+        public void DetachAllTakesEveryDatabaseOfTheSelectedServerOffline()
+        {
+            using (new ServiceHost())
+            {
+                Mount("First", "Second");
+                OnMainWindow((main, tree) =>
+                {
+                    tree.FocusedNode = tree.Nodes.Single(node => Ui.Caption(tree, node) == m_sql.ServerName);
+                    Ui.Click(main, "btnDetachAll");
+                });
+                Assert.Empty(RestoreClientController.GetActiveDatabases());
+            }
+            Assert.DoesNotContain("First", m_sql.Databases());
+            Assert.DoesNotContain("Second", m_sql.Databases());
+        }
+
+        [Fact]
+        public void RowButtonRemovesAnOfflineDatabaseFromTheHistoryOnceConfirmed()
+        {
+            Utility.SaveConfiguration(new[] { m_sql.Parameters("Old") }, FileSystem.HistoryConfigurationName);
+            using (new ServiceHost())
+            {
+                OnMainWindow((main, tree) =>
+                {
+                    typeof(TreeList).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, tree.ClientSize.Width - 5, 22 + 5, 0) });
+                    Assert.Empty(tree.Nodes);
+                }, null, DialogResult.Yes);
+            }
+            Assert.Equal(new[] { "Remove the database from the history?" }, m_messages);
+            Assert.Empty(Utility.LoadConfiguration(FileSystem.HistoryConfigurationName));
+        }
+
+        [Fact]
+        public void DropAllDetachesEveryOnlineDatabase()
+        {
+            using (new ServiceHost())
+            {
+                Mount("First", "Second");
+                Ui.Run(() => Application.Run(new DropAllDatabasesForm()), m_messages, form => Ui.Answer(form));
+                Assert.Empty(RestoreClientController.GetActiveDatabases());
+            }
+            Assert.Empty(m_messages);
+            Assert.DoesNotContain("First", m_sql.Databases());
+            Assert.DoesNotContain("Second", m_sql.Databases());
         }
     }
 }
