@@ -40,11 +40,6 @@ namespace SelsaRen.Tests
             m_sql.Dispose();
         }
 
-        private ConnectionInfo Connection()
-        {
-            return new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
-        }
-
         [Fact]
         public void MainWindowShowsEachServersDatabasesOnlineFirstWithTheirDetailsAndTheTrial()
         {
@@ -53,7 +48,7 @@ namespace SelsaRen.Tests
             using (new ServiceHost())
             {
                 var mounted = m_sql.Parameters("Mounted");
-                RestoreClientController.AttachDatabase(Connection(), mounted, null);
+                RestoreClientController.AttachDatabase(m_sql.Connection(), mounted, null);
                 var notices = new List<string>();
                 Ui.Run(() =>
                 {
@@ -307,7 +302,7 @@ namespace SelsaRen.Tests
             var manager = DllActivationManager<Restore2016ActivationManager>.Instance;
             using (new ServiceHost())
             {
-                RestoreClientController.AttachDatabase(Connection(), m_sql.Parameters("Detached"), null);
+                RestoreClientController.AttachDatabase(m_sql.Connection(), m_sql.Parameters("Detached"), null);
                 File.WriteAllText(manager.TrialFile, "not a date");
 
                 Assert.Equal(0, RunClient("--detach", "detached").Item1);

@@ -53,11 +53,6 @@ namespace SelsaRen.Tests
         [DllImport("mpr.dll")]
         private static extern int WNetCancelConnection2(string name, int flags, bool force);
 
-        private ConnectionInfo Connection(string database = null)
-        {
-            return new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Database = database, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
-        }
-
         private RestoreParameters Chain(string name)
         {
             var backups = Restore.Engine.CreateBackupSource(new[]
@@ -109,7 +104,7 @@ namespace SelsaRen.Tests
         {
             var percents = new List<int>();
 
-            uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), percents.Add);
+            uint id = RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), percents.Add);
 
             Assert.NotEqual(0u, id);
             Assert.Contains(100, percents);
@@ -121,12 +116,12 @@ namespace SelsaRen.Tests
         [Fact]
         public void DetachUnmountsAndRemovesTheFiles()
         {
-            uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
+            uint id = RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), null);
             var mounted = RestoreClientController.GetActiveDatabases().Single();
             string folder = string.Format(@"{0}\{1}", mounted.RestorePath, mounted.RestoreGuid);
             Assert.NotEmpty(Directory.GetFiles(folder));
 
-            RestoreClientController.DetachDatabase(id, Connection("Virtual_Sales"));
+            RestoreClientController.DetachDatabase(id, m_sql.Connection("Virtual_Sales"));
 
             Assert.DoesNotContain("Virtual_Sales", m_sql.Databases());
             Assert.Empty(RestoreClientController.GetActiveDatabases());
@@ -138,7 +133,7 @@ namespace SelsaRen.Tests
         public void StopSavesAndRestartBringsDatabasesAndCredentialsBackWithNewIds()
         {
             RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "s3cret"));
-            uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
+            uint id = RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), null);
 
             m_service.Stop();
             Assert.Equal(id, Utility.LoadConfiguration(ConfigFile).Single().RestoredDatabaseId);
@@ -156,7 +151,7 @@ namespace SelsaRen.Tests
         {
             RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "s3cret"));
 
-            Assert.ThrowsAny<Exception>(() => RestoreClientController.AttachDatabase(Connection(), OnShare("master"), null));
+            Assert.ThrowsAny<Exception>(() => RestoreClientController.AttachDatabase(m_sql.Connection(), OnShare("master"), null));
 
             Assert.Empty(RestoreClientController.GetActiveDatabases());
             Assert.Equal(2250, WNetCancelConnection2(@"\\fileserver", 0, false));
@@ -165,9 +160,9 @@ namespace SelsaRen.Tests
         [Fact]
         public void DetachOfAnUnknownIdFailsAndKeepsTheOthers()
         {
-            uint id = RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
+            uint id = RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), null);
 
-            Assert.ThrowsAny<Exception>(() => RestoreClientController.DetachDatabase(id + 100, Connection("Virtual_Sales")));
+            Assert.ThrowsAny<Exception>(() => RestoreClientController.DetachDatabase(id + 100, m_sql.Connection("Virtual_Sales")));
 
             Assert.Contains("Virtual_Sales", m_sql.Databases());
             Assert.Equal(id, RestoreClientController.GetActiveDatabases().Single().RestoredDatabaseId);
@@ -176,7 +171,7 @@ namespace SelsaRen.Tests
         [Fact]
         public void SavedDatabasesThatCannotLoadAreLeftOut()
         {
-            RestoreClientController.AttachDatabase(Connection(), Chain("Virtual_Sales"), null);
+            RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), null);
             var mounted = RestoreClientController.GetActiveDatabases().Single();
             m_service.Stop();
 

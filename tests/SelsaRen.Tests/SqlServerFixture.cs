@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using SelsaRen.Restore;
+using SelsaRen.Restore.Communication;
 using SelsaRen.Log.Database;
 using SqlServerStandIn;
 
@@ -33,6 +34,12 @@ namespace SelsaRen.Tests
         public ConnectionProperties Properties()
         {
             return new ConnectionProperties { server = ServerName, database = "master", user = Login, password = Password, application = "tests" };
+        }
+
+        /// <summary>What the client hands the service to reach this server with its login.</summary>
+        public ConnectionInfo Connection(string database = null)
+        {
+            return new ConnectionInfo { Application = "tests", Server = ServerName, Database = database, Username = Login, Password = Password };
         }
 
         /// <summary>The parameters of a database restored from one full backup, to the fixture's restore folder.</summary>

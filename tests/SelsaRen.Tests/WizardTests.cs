@@ -55,10 +55,9 @@ namespace SelsaRen.Tests
         /// <summary>Mounts a database of each name through the service, as an attach does.</summary>
         private void Mount(params string[] names)
         {
-            var connection = new ConnectionInfo { Application = "tests", Server = m_sql.ServerName, Username = SqlServerFixture.Login, Password = SqlServerFixture.Password };
             foreach (var name in names)
             {
-                RestoreClientController.AttachDatabase(connection, m_sql.Parameters(name), null);
+                RestoreClientController.AttachDatabase(m_sql.Connection(), m_sql.Parameters(name), null);
             }
         }
 
