@@ -202,8 +202,7 @@ internal partial class Module1
 
 	internal static CryptoPP.ByteOrder GetNativeByteOrder()
 	{
-		// This always reports big-endian order, whatever the byte order of the host processor.
-		return CryptoPP.ByteOrder.BIG_ENDIAN_ORDER;
+		return BitConverter.IsLittleEndian ? CryptoPP.ByteOrder.LITTLE_ENDIAN_ORDER : CryptoPP.ByteOrder.BIG_ENDIAN_ORDER;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
