@@ -252,10 +252,10 @@ namespace SelsaRen.Restore
                         lastDbBackupEndDate = lastDiffBackupSet.First().EndDate;
                     }
 
-                    //  Order the backups by decreasing end-date and increasing media family sequence number
+                    //  Order the backups by increasing end-date and increasing media family sequence number
                     orderedBackups.AddRange(from backup in m_backups
                                             where (backup.Type == BackupType.TransactionLog) && backup.StartDate >= lastDbBackupEndDate
-                                            orderby backup.EndDate descending,
+                                            orderby backup.EndDate ascending,
                                             backup.MediaFamilySequenceNumber ascending
                                             select backup);
 

@@ -79,7 +79,7 @@ namespace SelsaRen.Tests
 
             var chain = Analyze(log2, full, log1, diff, logBeforeDiff).LastKnownConfiguration.Select(b => b.BackupSetGuid).ToList();
 
-            Assert.Equal(new[] { full.SetGuid, diff.SetGuid, log2.SetGuid, log1.SetGuid }, chain);
+            Assert.Equal(new[] { full.SetGuid, diff.SetGuid, log1.SetGuid, log2.SetGuid }, chain);
         }
 
         [Fact]
