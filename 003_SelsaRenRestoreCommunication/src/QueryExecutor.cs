@@ -39,19 +39,24 @@ namespace SelsaRen.Restore.Communication
             m_connection.FireInfoMessageEventOnUserErrors = true;
             m_connection.InfoMessage += new SqlInfoMessageEventHandler(OnInfoMessage);
 
-            m_connection.Open();
-
-            m_sqlError = string.Empty;
-
-            using (SqlCommand cmd = new SqlCommand(query, m_connection))
+            try
             {
-                cmd.CommandTimeout = 0;
-                cmd.ExecuteNonQuery();
-            }
+                m_connection.Open();
 
-            m_connection.Close();
-            m_connection.InfoMessage -= new SqlInfoMessageEventHandler(OnInfoMessage);
-            m_connection.FireInfoMessageEventOnUserErrors = false;
+                m_sqlError = string.Empty;
+
+                using (SqlCommand cmd = new SqlCommand(query, m_connection))
+                {
+                    cmd.CommandTimeout = 0;
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            finally
+            {
+                m_connection.Close();
+                m_connection.InfoMessage -= new SqlInfoMessageEventHandler(OnInfoMessage);
+                m_connection.FireInfoMessageEventOnUserErrors = false;
+            }
 
             if (!string.IsNullOrEmpty(m_sqlError))
             {

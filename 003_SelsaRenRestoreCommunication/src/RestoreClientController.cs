@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Serialization.Formatters;
 using SelsaRen.Log.Database;
@@ -16,6 +17,12 @@ namespace SelsaRen.Restore.Communication
     {
         public delegate void ReportProgressDelegate(Int32 i);
 
+        private const string CALLER_SLOT = "SelsaRen.Restore.Caller";
+        private static readonly object s_channelLock = new object();
+        private static TcpChannel s_channel;
+        private static int s_channelUsers;
+
+        private readonly Guid m_callerId = Guid.NewGuid();
         private IRestoreController m_serviceController;
         private TcpChannel m_channel;
         private ReportProgressDelegate m_reportProgressCallback;
@@ -35,6 +42,9 @@ namespace SelsaRen.Restore.Communication
             {
                 InitializeChannel();
 
+                // Goes with this thread's calls to the service and back with its calls to every
+                // client's handlers, so only this controller's handler runs the queries of its call.
+                CallContext.LogicalSetData(CALLER_SLOT, m_callerId);
                 m_serviceController.OnExecuteQuery += ExecuteNonQueryFunction;
                 m_serviceController.OnGetDatabasePhysicalFiles += GetDatabasePhysicalFilenames;
             }
@@ -110,6 +120,9 @@ namespace SelsaRen.Restore.Communication
 
         public void ExecuteNonQueryFunction(ConnectionProperties connectionProperties, string query, bool ignoreException)
         {
+            if (!m_callerId.Equals(CallContext.LogicalGetData(CALLER_SLOT)))
+                return;
+
             try
             {
                 Logger.Debug("Executing SQL: {0}", query);
@@ -173,14 +186,27 @@ namespace SelsaRen.Restore.Communication
             {
                 UninitializeChannel();
 
-                BinaryServerFormatterSinkProvider serverSinkProvider = new BinaryServerFormatterSinkProvider();
-                BinaryClientFormatterSinkProvider clientSinkProvider = new BinaryClientFormatterSinkProvider();
-                serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Full;
-                IDictionary myProps = new Hashtable();
-                myProps["port"] = 0; //dynamic port allocation
-                myProps["secure"] = true;
-                m_channel = new TcpChannel(myProps, clientSinkProvider, serverSinkProvider);
-                ChannelServices.RegisterChannel(m_channel, (object)m_channel is ISecurableChannel);
+                // One channel serves every controller alive in this process: a second one would
+                // take the same default channel name.
+                lock (s_channelLock)
+                {
+                    if (s_channel == null)
+                    {
+                        BinaryServerFormatterSinkProvider serverSinkProvider = new BinaryServerFormatterSinkProvider();
+                        BinaryClientFormatterSinkProvider clientSinkProvider = new BinaryClientFormatterSinkProvider();
+                        serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Full;
+                        IDictionary myProps = new Hashtable();
+                        myProps["port"] = 0; //dynamic port allocation
+                        myProps["secure"] = true;
+                        // Only the service on this machine calls back, at the loopback address it is told.
+                        myProps["rejectRemoteRequests"] = true;
+                        myProps["useIpAddress"] = true;
+                        s_channel = new TcpChannel(myProps, clientSinkProvider, serverSinkProvider);
+                        ChannelServices.RegisterChannel(s_channel, (object)s_channel is ISecurableChannel);
+                    }
+                    s_channelUsers++;
+                    m_channel = s_channel;
+                }
 
                 m_serviceController = (IRestoreController)Activator.GetObject(
                     typeof(IRestoreController),
@@ -216,7 +242,14 @@ namespace SelsaRen.Restore.Communication
             {
                 if(m_channel != null)
                 {
-                    ChannelServices.UnregisterChannel(m_channel);
+                    lock (s_channelLock)
+                    {
+                        if (--s_channelUsers == 0)
+                        {
+                            s_channel = null;
+                            ChannelServices.UnregisterChannel(m_channel);
+                        }
+                    }
                 }
             }
             catch (Exception e)

@@ -117,6 +117,8 @@ namespace SelsaRen.Restore.Communication
             props["name"] = "Restore service server";
             props["port"] = RestoreServiceParams.TCP_PORT;
             props["secure"] = true;
+            // Clients reach the service at 127.0.0.1 only, so the port takes no remote connections.
+            props["rejectRemoteRequests"] = true;
 
             var channel = new TcpChannel(props, clientSinkProvider, serverSinkProvider);
             ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);

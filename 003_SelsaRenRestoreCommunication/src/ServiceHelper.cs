@@ -56,7 +56,8 @@ namespace SelsaRen.Restore.Communication
                 {
                     if (managementService != null)
                     {
-                        managementService.InvokeMethod("Change",
+                        // Change answers 0 on success and an error code otherwise.
+                        object status = managementService.InvokeMethod("Change",
                             new object[]
 							{
 								null, //dont change any info except
@@ -72,7 +73,7 @@ namespace SelsaRen.Restore.Communication
 								removeAll ? new string[]{string.Empty} : dependencies //dependencies
 								});
 
-                        return true;
+                        return Convert.ToUInt32(status) == 0;
                     }
                 }
             }
@@ -139,7 +140,8 @@ namespace SelsaRen.Restore.Communication
             if (parts.Length > 0)
             {
                 string instanceName = parts[parts.Length - 1];
-                if (instanceName.ToLower() == "(local)")
+                // A name without an instance part, or (local), is the default instance.
+                if (parts.Length == 1 || instanceName.ToLower() == "(local)")
                     return DEFAULT_SERVICE_NAME;
                 else
                     return string.Format(SQL_SERVICE_PREFIX, instanceName);

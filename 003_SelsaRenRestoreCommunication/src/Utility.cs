@@ -42,10 +42,10 @@ namespace SelsaRen.Restore.Communication
 
         public static bool SaveConfiguration(IEnumerable<RestoreParameters> restoredDatabases, string fileName)
         {
-            List<RestoreParameters> databaseList = new List<RestoreParameters>(restoredDatabases);
             SymmetricAlgorithm crypto = GetCryptoAlgorithm();
             if ((crypto == null) || (restoredDatabases == null))
                 return false;
+            List<RestoreParameters> databaseList = new List<RestoreParameters>(restoredDatabases);
 
             using (FileStream fs = File.Open(fileName, FileMode.Create))
             using (CryptoStream cs = new CryptoStream(fs, crypto.CreateEncryptor(), CryptoStreamMode.Write))
@@ -66,10 +66,10 @@ namespace SelsaRen.Restore.Communication
 
         public static bool SaveServerCredentials(IEnumerable<ServerCredentials> serverCredentials, string fileName)
         {
-            List<ServerCredentials> serverList = new List<ServerCredentials>(serverCredentials);
             SymmetricAlgorithm crypto = GetCryptoAlgorithm();
             if ((crypto == null) || (serverCredentials == null))
                 return false;
+            List<ServerCredentials> serverList = new List<ServerCredentials>(serverCredentials);
 
             using (FileStream fs = File.Open(fileName, FileMode.Create))
             using (CryptoStream cs = new CryptoStream(fs, crypto.CreateEncryptor(), CryptoStreamMode.Write))

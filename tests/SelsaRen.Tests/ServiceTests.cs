@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceProcess;
@@ -76,6 +78,13 @@ namespace SelsaRen.Tests
         {
             Assert.Empty(RestoreClientController.GetActiveDatabases());
             Assert.Contains("entered running state", NewLog());
+
+            var addresses = NetworkInterface.GetAllNetworkInterfaces().SelectMany(card => card.GetIPProperties().UnicastAddresses)
+                .Select(unicast => unicast.Address).Where(address => address.AddressFamily == AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(address));
+            foreach (var address in addresses)
+            {
+                Assert.Throws<SocketException>(() => new TcpClient().Connect(address, 60111));
+            }
         }
 
         [Fact]
@@ -104,7 +113,12 @@ namespace SelsaRen.Tests
         {
             var percents = new List<int>();
 
-            uint id = RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), percents.Add);
+            uint id;
+            // Another client is connected to the service while this one attaches.
+            using ((IDisposable)Activator.CreateInstance(typeof(RestoreClientController), true))
+            {
+                id = RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), percents.Add);
+            }
 
             Assert.NotEqual(0u, id);
             Assert.Contains(100, percents);
