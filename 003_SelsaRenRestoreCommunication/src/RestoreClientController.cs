@@ -17,12 +17,10 @@ namespace SelsaRen.Restore.Communication
     {
         public delegate void ReportProgressDelegate(Int32 i);
 
-        private const string CALLER_SLOT = "SelsaRen.Restore.Caller";
         private static readonly object s_channelLock = new object();
         private static TcpChannel s_channel;
         private static int s_channelUsers;
 
-        private readonly Guid m_callerId = Guid.NewGuid();
         private IRestoreController m_serviceController;
         private TcpChannel m_channel;
         private ReportProgressDelegate m_reportProgressCallback;
@@ -42,9 +40,9 @@ namespace SelsaRen.Restore.Communication
             {
                 InitializeChannel();
 
-                // Goes with this thread's calls to the service and back with its calls to every
-                // client's handlers, so only this controller's handler runs the queries of its call.
-                CallContext.LogicalSetData(CALLER_SLOT, m_callerId);
+                // Goes with this thread's calls to the service, which calls back only this
+                // controller's handlers for them.
+                CallContext.LogicalSetData(RestoreServiceParams.CALLER_SLOT, this);
                 m_serviceController.OnExecuteQuery += ExecuteNonQueryFunction;
                 m_serviceController.OnGetDatabasePhysicalFiles += GetDatabasePhysicalFilenames;
             }
@@ -120,9 +118,6 @@ namespace SelsaRen.Restore.Communication
 
         public void ExecuteNonQueryFunction(ConnectionProperties connectionProperties, string query, bool ignoreException)
         {
-            if (!m_callerId.Equals(CallContext.LogicalGetData(CALLER_SLOT)))
-                return;
-
             try
             {
                 Logger.Debug("Executing SQL: {0}", query);
