@@ -120,12 +120,12 @@ namespace SelsaRen.Restore.Service
                 Logger.Info(@"Starting SelsaRen Restore service.");
                 using (ServiceController sc = new ServiceController(SERVICE_NAME))
                 {
-                    // Started only from Stopped. WaitForStatus has no timeout and blocks until the
-                    // service reports Running.
+                    // Started only from Stopped. A service that does not report Running within a
+                    // minute, for example one that stopped while starting, fails the install.
                     if (sc.Status == ServiceControllerStatus.Stopped)
                     {
                         sc.Start();
-                        sc.WaitForStatus(ServiceControllerStatus.Running);
+                        sc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMinutes(1));
                     }
                 }
                 Console.WriteLine(@"success.");

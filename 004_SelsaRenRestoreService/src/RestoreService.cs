@@ -48,6 +48,7 @@ namespace SelsaRen.Restore.Service
         private Dictionary<String, int> m_connectedServers;
         private Dictionary<String, ServerCredentials> m_serverCredentials;
         private Dictionary<uint, RestoreParameters> m_activeDatabases;
+        private readonly object m_operationLock = new object();
         private RestoreServiceController m_restoreController;
         private Timer m_pidWhiteListUpdateTimer;
         private IContainer components;
@@ -149,48 +150,65 @@ namespace SelsaRen.Restore.Service
         public uint AttachDatabase(ConnectionProperties connectionProperties, RestoreParameters parameters, RestoreManager.ExecNonQueryDelegate execFunc, out ulong virtualzedFsSize)
         {
             RestoreParameters clonedParameters = new RestoreParameters(parameters);
+            List<ServerCredentials> connectedServers = new List<ServerCredentials>();
 
-            try
+            // One attach or detach at a time: each changes the share counts, the registered
+            // databases and the configuration file.
+            lock (m_operationLock)
             {
-                // Stop whitelist PID timer until database is attached
-                StopTimer();
-
-                Logger.Info("Attempting to attach database: {0} from", connectionProperties.database);
-
-                foreach (var backup in clonedParameters.Backups)
+                try
                 {
-                    Logger.Info("\t{0} (Type: {1}, Position: {2})", backup.MediaName, backup.Type, backup.Position);
+                    // Stop whitelist PID timer until database is attached
+                    StopTimer();
+
+                    Logger.Info("Attempting to attach database: {0} from", connectionProperties.database);
+
+                    foreach (var backup in clonedParameters.Backups)
+                    {
+                        Logger.Info("\t{0} (Type: {1}, Position: {2})", backup.MediaName, backup.Type, backup.Position);
+                    }
+
+                    // Shares are connected before Restore so backup media on network paths can be
+                    // reached. A failed connection is only logged here, and Restore runs anyway.
+                    connectedServers = ConnectRemoteServers(clonedParameters);
+
+                    Engine.Restore(connectionProperties, clonedParameters, execFunc);
+
+                    lock (m_activeDatabases)
+                    {
+                        m_activeDatabases.Add(clonedParameters.RestoredDatabaseId, clonedParameters);
+                    }
+                    Logger.Info("Database {0} attached successfully with id: {1}",
+                        clonedParameters.RestoredDatabaseName,
+                        clonedParameters.RestoredDatabaseId);
+
+                    // add dependency to the service on restored server instance; the database is
+                    // attached whether or not the dependency can be added
+                    try
+                    {
+                        ServiceHelper.AddRestoreServiceDependencies(clonedParameters.RestoredServerName);
+                    }
+                    catch (DependencyException ex)
+                    {
+                        Logger.Exception(ex);
+                    }
+
+                    // Saved only after the database is registered, so the file lists only attached
+                    // databases for the next startup.
+                    SaveConfiguration();
                 }
-
-                // Shares are connected before Restore so backup media on network paths can be
-                // reached. A failed connection is only logged here, and Restore runs anyway.
-                ConnectRemoteServers(clonedParameters);
-
-                Engine.Restore(connectionProperties, clonedParameters, execFunc);
-
-                m_activeDatabases.Add(clonedParameters.RestoredDatabaseId, clonedParameters);
-                Logger.Info("Database {0} attached successfully with id: {1}",
-                    clonedParameters.RestoredDatabaseName,
-                    clonedParameters.RestoredDatabaseId);
-
-                // add dependency to the service on restored server instance
-                ServiceHelper.AddRestoreServiceDependencies(clonedParameters.RestoredServerName);
-
-                // Saved only after the database is registered, so the file lists only attached
-                // databases for the next startup.
-                SaveConfiguration();
-            }
-            catch (Exception ex)
-            {
-                // Drops the share references this attempt took in ConnectRemoteServers.
-                DisconnectRemoteServers(clonedParameters);
-                Logger.Error("Failed to attach database. Exception: {0}", ex.Message);
-                throw ex;
-            }
-            finally
-            {
-                // restore whitelist PID update
-                StartTimer();
+                catch (Exception ex)
+                {
+                    // Drops the share references this attempt took in ConnectRemoteServers.
+                    DisconnectRemoteServers(connectedServers);
+                    Logger.Error("Failed to attach database. Exception: {0}", ex.Message);
+                    throw ex;
+                }
+                finally
+                {
+                    // restore whitelist PID update
+                    StartTimer();
+                }
             }
 
             // Not reached when an exception is thrown.
@@ -200,38 +218,44 @@ namespace SelsaRen.Restore.Service
 
         public void DetachDatabase(uint databaseId, ConnectionProperties connectionProperties, IEnumerable<String> databaseFiles, RestoreManager.ExecNonQueryDelegate execFunc)
         {
-            try
+            lock (m_operationLock)
             {
-                // Stop whitelist PID timer until database is detached
-                StopTimer();
-
-                Logger.Info("Attempting to detach database: {0}", connectionProperties.database);
-
-                // Shares are released before the entry is removed, because their server names come
-                // from the entry's media names. For an unknown id, no share is released, Remove
-                // does nothing, and the engine is still asked to remove the database.
-                if (m_activeDatabases.ContainsKey(databaseId))
+                try
                 {
-                    DisconnectRemoteServers(m_activeDatabases[databaseId]);
+                    // Stop whitelist PID timer until database is detached
+                    StopTimer();
+
+                    Logger.Info("Attempting to detach database: {0}", connectionProperties.database);
+
+                    // Shares are released before the entry is removed, because their server names come
+                    // from the entry's media names. For an unknown id, no share is released, Remove
+                    // does nothing, and the engine is still asked to remove the database.
+                    if (m_activeDatabases.ContainsKey(databaseId))
+                    {
+                        DisconnectRemoteServers(GetNeededCredentials(m_activeDatabases[databaseId]));
+                    }
+
+                    lock (m_activeDatabases)
+                    {
+                        m_activeDatabases.Remove(databaseId);
+                    }
+
+                    Engine.RemoveDatabase(databaseId, connectionProperties, databaseFiles, execFunc);
+
+                    SaveConfiguration();
+
+                    Logger.Info("Database {0} removed successfully.", databaseId);
                 }
-
-                m_activeDatabases.Remove(databaseId);
-
-                Engine.RemoveDatabase(databaseId, connectionProperties, databaseFiles, execFunc);
-
-                SaveConfiguration();
-
-                Logger.Info("Database {0} removed successfully.", databaseId);
-            }
-            catch (Exception ex)
-            {
-                Logger.Error("Detach database exception: {0}", ex.Message);
-                throw ex;
-            }
-            finally
-            {
-                // restore whitelist PID update
-                StartTimer();
+                catch (Exception ex)
+                {
+                    Logger.Error("Detach database exception: {0}", ex.Message);
+                    throw ex;
+                }
+                finally
+                {
+                    // restore whitelist PID update
+                    StartTimer();
+                }
             }
         }
 
@@ -241,9 +265,12 @@ namespace SelsaRen.Restore.Service
         public IEnumerable<RestoreParameters> GetActiveDatabases()
         {
             List<RestoreParameters> clonedParameters = new List<RestoreParameters>();
-            foreach (RestoreParameters item in m_activeDatabases.Values)
+            lock (m_activeDatabases)
             {
-                clonedParameters.Add(new RestoreParameters(item));
+                foreach (RestoreParameters item in m_activeDatabases.Values)
+                {
+                    clonedParameters.Add(new RestoreParameters(item));
+                }
             }
 
             return clonedParameters;
@@ -380,12 +407,14 @@ namespace SelsaRen.Restore.Service
             String driveLetter = Path.GetPathRoot(path).Substring(0, 2);
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher(
-                    String.Format("select * from Win32_MappedLogicalDisk WHERE Name = '{0}'", driveLetter));
-
-                foreach(ManagementObject o in searcher.Get())
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(
+                    String.Format("select * from Win32_MappedLogicalDisk WHERE Name = '{0}'", driveLetter)))
+                using (ManagementObjectCollection disks = searcher.Get())
                 {
-                    return ExtractServerNameFromUncPath(o["ProviderName"].ToString());
+                    foreach(ManagementObject o in disks)
+                    {
+                        return ExtractServerNameFromUncPath(o["ProviderName"].ToString());
+                    }
                 }
             }
             catch
@@ -402,14 +431,16 @@ namespace SelsaRen.Restore.Service
         }
 
         /// <summary>
-        /// Connects and then always releases again, only to test the credentials. Any exception
-        /// from the connect counts as failure.
+        /// Connects and then releases a connection it made, only to test the credentials. Any
+        /// exception from the connect counts as failure.
         /// </summary>
         private bool CheckConnect(ServerCredentials credentials)
         {
+            bool connected = false;
             try
             {
-                return ConnectToServer(credentials);
+                connected = ConnectToServer(credentials);
+                return connected;
             }
             catch
             {
@@ -417,12 +448,19 @@ namespace SelsaRen.Restore.Service
             }
             finally
             {
-                DisconnectFromServer(credentials.Server);
+                if (connected)
+                {
+                    DisconnectFromServer(credentials.Server);
+                }
             }
         }
 
-        private void ConnectRemoteServers(RestoreParameters parameters)
+        /// <summary>
+        /// Returns the servers it connected, the ones to release again.
+        /// </summary>
+        private List<ServerCredentials> ConnectRemoteServers(RestoreParameters parameters)
         {
+            List<ServerCredentials> connectedServers = new List<ServerCredentials>();
             foreach (var credentials in GetNeededCredentials(parameters))
             {
                 try
@@ -431,12 +469,18 @@ namespace SelsaRen.Restore.Service
                     {
                         Logger.Error("Connection to server {0} failed.", credentials.Server);
                     }
+                    else
+                    {
+                        connectedServers.Add(credentials);
+                    }
                 }
                 catch (Exception ex)
                 {
                     Logger.Exception(ex);
                 }
             }
+
+            return connectedServers;
         }
 
         /// <summary>
@@ -505,9 +549,9 @@ namespace SelsaRen.Restore.Service
             WNetCancelConnection2(String.Format(@"\\{0}", server), 0, false);
         }
 
-        private void DisconnectRemoteServers(RestoreParameters parameters)
+        private void DisconnectRemoteServers(IEnumerable<ServerCredentials> connectedServers)
         {
-            foreach(var credentials in GetNeededCredentials(parameters))
+            foreach(var credentials in connectedServers)
             {
                 try
                 {
@@ -589,20 +633,24 @@ namespace SelsaRen.Restore.Service
 
             foreach (RestoreParameters clonedParameters in parameters)
             {
+                List<ServerCredentials> connectedServers = new List<ServerCredentials>();
                 try
                 {
                     Logger.Info("Load from configuration: {0}", clonedParameters.RestoredDatabaseName);
-                    ConnectRemoteServers(clonedParameters);
+                    connectedServers = ConnectRemoteServers(clonedParameters);
 
                     // The key is the id the engine returns on this load, not the one saved in the
                     // file.
                     clonedParameters.RestoredDatabaseId = Engine.LoadDatabase(clonedParameters);
-                    m_activeDatabases.Add(clonedParameters.RestoredDatabaseId, clonedParameters);
+                    lock (m_activeDatabases)
+                    {
+                        m_activeDatabases.Add(clonedParameters.RestoredDatabaseId, clonedParameters);
+                    }
                     Logger.Info("Database {0} loaded successfully.", clonedParameters.RestoredDatabaseName);
                 }
                 catch (Exception ex)
                 {
-                    DisconnectRemoteServers(clonedParameters);
+                    DisconnectRemoteServers(connectedServers);
                     Logger.Error(String.Format("Failed to initialize old configuration: {0}", ex.Message));
                     return false;
                 }

@@ -95,6 +95,11 @@ namespace SelsaRen.Tests
 
             Assert.True(RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "s3cret")));
             Assert.Equal("s3cret", Utility.LoadServerCredentials(CredentialsFile).Single().Password);
+
+            // Testing other credentials leaves the connection an attached database holds.
+            RestoreClientController.AttachDatabase(m_sql.Connection(), OnShare("Shared"), null);
+            Assert.False(RestoreClientController.AddCredentials(new ServerCredentials("fileserver", "backup", "wrong")));
+            Assert.Equal(0, WNetCancelConnection2(@"\\fileserver", 0, false));
         }
 
         [Fact]
@@ -169,6 +174,12 @@ namespace SelsaRen.Tests
 
             Assert.Empty(RestoreClientController.GetActiveDatabases());
             Assert.Equal(2250, WNetCancelConnection2(@"\\fileserver", 0, false));
+
+            // An attempt that could not connect to the share leaves the connection another database holds.
+            RestoreClientController.AttachDatabase(m_sql.Connection(), OnShare("Shared"), null);
+            File.WriteAllText(m_sql.Data.File("shares.txt"), "fileserver backup changed\n");
+            Assert.ThrowsAny<Exception>(() => RestoreClientController.AttachDatabase(m_sql.Connection(), OnShare("master"), null));
+            Assert.Equal(0, WNetCancelConnection2(@"\\fileserver", 0, false));
         }
 
         [Fact]
