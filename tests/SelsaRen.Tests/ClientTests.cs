@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraLayout;
 using DevExpress.XtraTreeList;
 using ICSharpCode.SharpZipLib.Zip;
 using SelsaRen.Activation;
@@ -40,6 +41,9 @@ namespace SelsaRen.Tests
             m_sql.Dispose();
         }
 
+        [System.Runtime.InteropServices.DllImport("libc")]
+        private static extern int symlink(string target, string linkPath);
+
         [Fact]
         public void MainWindowShowsEachServersDatabasesOnlineFirstWithTheirDetailsAndTheTrial()
         {
@@ -49,6 +53,15 @@ namespace SelsaRen.Tests
             {
                 var mounted = m_sql.Parameters("Mounted");
                 RestoreClientController.AttachDatabase(m_sql.Connection(), mounted, null);
+                RestoreClientController.AttachDatabase(m_sql.Connection(), m_sql.Parameters("Nothing"), null);
+                foreach (var online in RestoreClientController.GetActiveDatabases())
+                {
+                    var files = string.Format(@"{0}\{1}", online.RestorePath, online.RestoreGuid);
+                    if (online.RestoredDatabaseName == "Nothing")
+                        Directory.Delete(files, true);
+                    else
+                        symlink("gone", Path.Combine(files, "gone.ndf"));
+                }
                 var notices = new List<string>();
                 Ui.Run(() =>
                 {
@@ -57,13 +70,18 @@ namespace SelsaRen.Tests
                         var grid = Ui.Field<MainGrid>(main, "mainGrid");
                         var tree = Ui.Field<TreeList>(grid, "tlMain");
                         Assert.Equal(m_sql.ServerName, Ui.Caption(tree, tree.Nodes.Single()));
-                        Assert.Equal(new[] { "Mounted", "Old" }, tree.Nodes[0].Nodes.Select(node => Ui.Caption(tree, node)));
+                        Assert.Equal(new[] { "Mounted", "Nothing", "Old" }, tree.Nodes[0].Nodes.Select(node => Ui.Caption(tree, node)));
 
                         tree.FocusedNode = tree.Nodes[0].Nodes[0];
                         var details = Ui.Field<Details>(grid, "details");
                         Assert.Equal(mounted.RestorePath, Ui.Field<Control>(details, "lblRestorePath").Text);
                         Assert.Contains("% saved", Ui.Field<string>(details, "m_diskSpaceText"));
+                        Assert.DoesNotContain("GB", Ui.Field<string>(details, "m_diskSpaceText"));
                         Assert.Equal("Evaluation version: 14 days left", Ui.Field<BarItem>(main, "lblTrial").Caption);
+
+                        tree.FocusedNode = tree.Nodes[0].Nodes[1];
+                        Assert.Equal(DevExpress.XtraLayout.Utils.LayoutVisibility.Never, Ui.Field<LayoutControlItem>(details, "layoutRestorePath").Visibility);
+                        Assert.Equal(DevExpress.XtraLayout.Utils.LayoutVisibility.Never, Ui.Field<LayoutControlItem>(details, "layoutDiskSpaceUsed").Visibility);
                     }
                 }, null, form => { notices.Add(Ui.Texts(form)); form.Close(); });
                 Assert.Contains("14 of 14 days left", notices.Single());
@@ -84,6 +102,7 @@ namespace SelsaRen.Tests
                 }
             }, messages);
             Assert.Equal(new[] { "The SelsaRen Restore service could not be started." }, messages);
+            Assert.ThrowsAny<Exception>(() => RestoreEngine.Instance.GetMissingCredentialsServerNames(m_sql.Parameters("Shared")));
         }
 
         [Fact]
@@ -104,6 +123,14 @@ namespace SelsaRen.Tests
             options.Serialize();
             options.Deserialize();
             Assert.Equal(string.Empty, options.LastUsedSession.Password);
+
+            var fileName = options.OptionsFileName;
+            File.WriteAllText(m_sql.Data.File("file"), "");
+            options.OptionsFileName = Path.Combine(m_sql.Data.File("file"), "Options.xml");
+            options.LastUsedSession.Password = "s3cret";
+            Assert.ThrowsAny<IOException>(() => options.Serialize());
+            options.OptionsFileName = fileName;
+            Assert.Equal("s3cret", options.LastUsedSession.Password);
         }
 
         [Fact]
@@ -154,6 +181,29 @@ namespace SelsaRen.Tests
             using (var archive = new ZipFile(zip))
             {
                 Assert.Equal(new[] { "SelsaRen.Restore.log", "SelsaRen.Restore.Service.log" }, archive.Cast<ZipEntry>().Select(entry => entry.Name));
+            }
+
+            // A service that never ran has no log folder.
+            var serviceLogs = ServiceHost.DataFolder + @"\LOG";
+            Directory.Move(serviceLogs, serviceLogs + ".aside");
+            try
+            {
+                Ui.Run(() =>
+                {
+                    using (var main = new MainForm())
+                    {
+                        Ui.Click(main, "btnSendLogs");
+                    }
+                }, messages);
+            }
+            finally
+            {
+                Directory.Move(serviceLogs + ".aside", serviceLogs);
+            }
+            Assert.StartsWith("The logs are in " + zip, messages.Last());
+            using (var archive = new ZipFile(zip))
+            {
+                Assert.Equal(new[] { "SelsaRen.Restore.log" }, archive.Cast<ZipEntry>().Select(entry => entry.Name));
             }
         }
 
@@ -299,10 +349,12 @@ namespace SelsaRen.Tests
         public void ConsoleDetachTakesTheNamedDatabaseOfflineEvenAfterTheTrial()
         {
             SaveLastSession();
+            RestoreOptions.Instance.LastUsedSession.ServerName = m_sql.ServerName.Replace("127.0.0.1", "LOCALHOST");
             var manager = DllActivationManager<Restore2016ActivationManager>.Instance;
             using (new ServiceHost())
             {
-                RestoreClientController.AttachDatabase(m_sql.Connection(), m_sql.Parameters("Detached"), null);
+                var detached = m_sql.Parameters("Detached");
+                RestoreClientController.AttachDatabase(m_sql.Connection(), new RestoreParameters(m_sql.ServerName.Replace("127.0.0.1", "localhost"), "Detached", detached.Backups, detached.RestorePath), null);
                 File.WriteAllText(manager.TrialFile, "not a date");
 
                 Assert.Equal(0, RunClient("--detach", "detached").Item1);

@@ -125,7 +125,8 @@ namespace SelsaRen.Tests
             {
                 new BackupSet("Database", Day), new BackupSet("TransactionLog", Day.AddHours(1)) { Position = 2 },
                 new BackupSet("Database", Day.AddHours(2)) { Position = 3 }, new BackupSet("DifferentialDatabase", Day.AddHours(3)) { Position = 4 },
-                new BackupSet("TransactionLog", Day.AddHours(4)) { Position = 5 }, new BackupSet("TransactionLog", Day.AddHours(5)) { Position = 6 }
+                new BackupSet("TransactionLog", Day.AddHours(4)) { Position = 5 }, new BackupSet("TransactionLog", Day.AddHours(5)) { Position = 6 },
+                new BackupSet("TransactionLog", Day.AddHours(2.5)) { Position = 7 }
             };
             Func<DateTime?, RestoreParameters> chain = stopAt =>
             {
@@ -141,6 +142,7 @@ namespace SelsaRen.Tests
             var exact = chain(Day.AddHours(4));
             Assert.Equal(new uint[] { 3, 4, 5 }, exact.Backups.Select(backup => backup.Position));
             Assert.Null(exact.StopAt);
+            Assert.Equal(new uint[] { 3, 4 }, chain(Day.AddHours(3)).Backups.Select(backup => backup.Position));
 
             Assert.Throws<IncorrectRestoreParametersException>(() => chain(null));
         }
@@ -173,9 +175,11 @@ namespace SelsaRen.Tests
                         var model = new WizardModel(owner, project);
                         selection.InitializeModel(model);
 
-                        var file = m_sql.Data.WriteBackup("selected.bak", new BackupSet("Database", Day) { Version = (short)Math.Max(mistake.Item3, 782) }, new BackupSet("TransactionLog", Day.AddHours(1)) { Position = 2 });
+                        var file = m_sql.Data.WriteBackup("selected.bak", new BackupSet("Database", Day) { Version = (short)Math.Max(mistake.Item3, 782) }, new BackupSet("TransactionLog", Day.AddHours(1)) { Position = 2 },
+                            new BackupSet("TransactionLog", Day.AddHours(-1)) { Position = 3, Database = "Other" });
                         var wrapperType = typeof(DatasourceSelection).GetNestedType("DataSourceWrapper", BindingFlags.NonPublic);
                         var wrapper = Activator.CreateInstance(wrapperType, BindingFlags.Public | BindingFlags.Instance, null, new object[] { file, Restore.Engine.CreateBackupSource(file) }, null);
+                        wrapperType.GetProperty("Checked").SetValue(((IList)wrapperType.GetProperty("Children").GetValue(wrapper))[2], false);
                         if (mistake.Item3 == 0)
                         {
                             var full = ((IList)wrapperType.GetProperty("Children").GetValue(wrapper))[0];

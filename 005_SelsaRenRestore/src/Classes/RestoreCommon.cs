@@ -274,17 +274,26 @@ namespace SelsaRen.Restore.Classes
             ZipOutputStream zos = new ZipOutputStream(new FileStream(
                 zipFileName, FileMode.OpenOrCreate, FileAccess.Write));
 
-            zos.SetLevel(5);
-
             string defaultDir = Directory.GetCurrentDirectory();
-            // For Client logs folder
-            ZipFolder(zos, Directory.GetFiles(clientLogsPath));
+            try
+            {
+                zos.SetLevel(5);
 
-            // For Service logs folder
-            ZipFolder(zos, Directory.GetFiles(serviceLogsPath));
+                // For Client logs folder
+                ZipFolder(zos, Directory.GetFiles(clientLogsPath));
 
-            zos.Finish();
-            zos.Close();
+                // For Service logs folder; a service that has never run has none yet
+                if (Directory.Exists(serviceLogsPath))
+                {
+                    ZipFolder(zos, Directory.GetFiles(serviceLogsPath));
+                }
+
+                zos.Finish();
+            }
+            finally
+            {
+                zos.Close();
+            }
             Directory.SetCurrentDirectory(defaultDir);
 
             return zipFileName;

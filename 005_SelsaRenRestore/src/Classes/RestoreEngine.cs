@@ -181,10 +181,10 @@ namespace SelsaRen.Restore.Classes
 
             foreach(var param in RestoreClientController.GetActiveDatabases())
             {
-                // Database names match case-insensitively, but server names use a case-sensitive
-                // comparison. Only the first match is detached.
+                // Database and server names match case-insensitively. Only the first match is
+                // detached.
                 if (string.Compare(databaseName, param.RestoredDatabaseName, StringComparison.OrdinalIgnoreCase) == 0 &&
-                    string.Compare(session.ServerName, param.RestoredServerName) == 0)
+                    string.Compare(session.ServerName, param.RestoredServerName, StringComparison.OrdinalIgnoreCase) == 0)
                     {
                         return DetatchVirtualDatabase(session, param);
                     }                                    
@@ -239,9 +239,9 @@ namespace SelsaRen.Restore.Classes
             catch (Exception ex)
             {
                 Logger.Exception(ex);
-                // A failed lookup returns an empty list, which reads the same as no servers
-                // missing credentials.
-                return new List<string>();
+                // A failed lookup is not an empty list, which would read as no servers missing
+                // credentials.
+                throw;
             }
         }
 

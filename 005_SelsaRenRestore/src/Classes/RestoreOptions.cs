@@ -211,8 +211,16 @@ namespace SelsaRen.Restore.Classes
         /// </summary>
         public void Serialize()
         {
+            string optionsDir = Path.GetDirectoryName(OptionsFileName);
+            if (!Directory.Exists(optionsDir))
+            {
+                Directory.CreateDirectory(optionsDir);
+            }
+
+            StreamWriter optionsSerializer = new StreamWriter(OptionsFileName);
+
             // The plain password is kept so it can be put back in finally; this instance must
-            // never keep the encrypted or blanked value.
+            // never keep the encrypted or blanked value. It is changed only once the file is open.
             string password = LastUsedSession.Password;
             if (LastUsedSession.StoreEncryptedPassword)
             {
@@ -224,13 +232,6 @@ namespace SelsaRen.Restore.Classes
                 LastUsedSession.Password = string.Empty;
             }
 
-            string optionsDir = Path.GetDirectoryName(OptionsFileName);
-            if (!Directory.Exists(optionsDir))
-            {
-                Directory.CreateDirectory(optionsDir);
-            }
-
-            StreamWriter optionsSerializer = new StreamWriter(OptionsFileName);
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(RestoreOptions));

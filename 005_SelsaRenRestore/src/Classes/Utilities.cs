@@ -43,17 +43,18 @@ namespace SelsaRen.Restore.Classes
 
             // The server field is locked, so the user can only choose authentication and
             // credentials for the given server.
-            Form loginForm = new FormLogonEx(session, true)
+            using (Form loginForm = new FormLogonEx(session, true)
                              {
                                  DatabaseVisible = false, 
                                  ServerFieldEnabled = false,
                                  Icon = null,
                                  StorePasswordVisible = false
-                             };
-
-            if (loginForm.ShowDialog(handle) == DialogResult.OK)
+                             })
             {
-                return session;
+                if (loginForm.ShowDialog(handle) == DialogResult.OK)
+                {
+                    return session;
+                }
             }
 
             // Null means the user cancelled the login dialog.
@@ -145,7 +146,7 @@ namespace SelsaRen.Restore.Classes
                         }
                         else if (backupType == BackupType.Differential)
                         {
-                            backupsToRestore.RemoveAll((IBackup c) => c.Type == BackupType.Differential);
+                            backupsToRestore.RemoveAll((IBackup c) => c.Type != BackupType.Full);
                         }
 
                         backupsToRestore.Add(current.Backup);
@@ -154,7 +155,8 @@ namespace SelsaRen.Restore.Classes
                     }
 
                     // Sets before the stop time build the chain: a full backup clears it, and a
-                    // differential drops earlier differentials.
+                    // differential drops what came after the full backup, earlier differentials
+                    // and logs alike.
                     if (current.Date < project.StopAt.GetValueOrDefault())
                     {
                         if (backupType == BackupType.Full)
@@ -163,7 +165,7 @@ namespace SelsaRen.Restore.Classes
                         }
                         else if (backupType == BackupType.Differential)
                         {
-                            backupsToRestore.RemoveAll((IBackup c) => c.Type == BackupType.Differential);
+                            backupsToRestore.RemoveAll((IBackup c) => c.Type != BackupType.Full);
                         }
 
                         backupsToRestore.Add(current.Backup);

@@ -3,6 +3,7 @@ using SelsaRen.Common.UI.Forms;
 using SelsaRen.Restore.Controls;
 using SelsaRen.Restore.Forms;
 using SelsaRen.Restore.Properties;
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -185,7 +186,16 @@ namespace SelsaRen.Restore.Classes
         /// </summary>
         private bool CheckCredentials(RestoreParameters parameters)
         {
-            List<string> serverNames = RestoreEngine.Instance.GetMissingCredentialsServerNames(parameters);
+            List<string> serverNames;
+            try
+            {
+                serverNames = RestoreEngine.Instance.GetMissingCredentialsServerNames(parameters);
+            }
+            catch (Exception ex)
+            {
+                MetroMessage.Exception(ParentForm, ex);
+                return false;
+            }
             if (serverNames.Count == 0)
             {
                 return true;

@@ -188,6 +188,10 @@ namespace SelsaRen.Restore.Controls
             {
                 MetroMessage.Warning(this, GuiStrings.InvalidPath, MessageBoxButtons.OK);
             }
+            finally
+            {
+                folderDlg.Dispose();
+            }
 
         }
 
@@ -372,10 +376,9 @@ namespace SelsaRen.Restore.Controls
         {
             var dbNames = new List<string>();
 
-            // Every backup set in the collection is compared by database name, and the check stops
-            // at the second distinct name. Sets from two databases cannot be restored into one
-            // target.
-            foreach (var info in Model.Project.Backups.AllBackupSets)
+            // Every selected backup set is compared by database name, and the check stops at the
+            // second distinct name. Sets from two databases cannot be restored into one target.
+            foreach (var info in Model.Project.Backups.AllBackupSets.Where(c => c.Selected))
             {
                 if (!dbNames.Contains(info.DatabaseName))
                 {
@@ -389,10 +392,10 @@ namespace SelsaRen.Restore.Controls
                 }
             }
 
-            // Only the earliest set by date has to be a full backup. A log or differential backup
-            // dated before it would have no base to apply to. First() throws if there are no
-            // backup sets at all.
-            var firstBackup = Model.Project.Backups.AllBackupSets.OrderBy(c => c.Date).First();
+            // Only the earliest selected set by date has to be a full backup. A log or differential
+            // backup dated before it would have no base to apply to. First() throws if no set is
+            // selected at all.
+            var firstBackup = Model.Project.Backups.AllBackupSets.Where(c => c.Selected).OrderBy(c => c.Date).First();
             if ((BackupType)Enum.Parse(typeof(BackupType), firstBackup.BackupType) != BackupType.Database)
             {
                 MetroMessage.Warning(this, GuiStrings.ExceptionEarliestBackupIsNotFullBackup, MessageBoxButtons.OK);

@@ -42,6 +42,8 @@ namespace SelsaRen.Restore.Controls
             PopulateBackupDetails(config.Parameters.Backups);
 
             layoutPointInTime.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
+            layoutDiskSpaceUsed.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
+            layoutRestorePath.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
 
             //Title and list title
             layoutTitle.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Always;
@@ -60,9 +62,8 @@ namespace SelsaRen.Restore.Controls
                 // share grows while the on-disk figure stays as measured.
                 actualSize += (long)parameters.VirtualizedFsSize;
 
-                // With nothing on disk under the restore folder, the disk space and restore path
-                // items keep whatever visibility they had before, and the point in time stays
-                // hidden.
+                // With nothing on disk under the restore folder, the disk space, restore path and
+                // point in time items stay hidden.
                 if (sizeOnDisk != 0)
                 {
                     double ratio = 1.0;
@@ -230,6 +231,10 @@ namespace SelsaRen.Restore.Controls
                     uint high;
                     var low = GetCompressedFileSizeW(file, out high);
 
+                    // INVALID_FILE_SIZE with an error set: the file is gone or cannot be queried.
+                    if (low == 0xFFFFFFFF && Marshal.GetLastWin32Error() != 0)
+                        continue;
+
                     // Rebuilds the 64-bit compressed size from the two 32-bit halves; e.g. high 1
                     // and low 16 give 4294967312 bytes.
                     sizeOnDisk += ((Int64)high) << 32 | low;
@@ -322,7 +327,7 @@ namespace SelsaRen.Restore.Controls
         #endregion
 
         #region Native methods
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.U4)]
         static extern uint GetCompressedFileSizeW([In, MarshalAs(UnmanagedType.LPWStr)] string lpFileName, [Out, MarshalAs(UnmanagedType.U4)] out uint lpFileSizeHigh);
         #endregion

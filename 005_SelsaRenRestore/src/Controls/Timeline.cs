@@ -552,9 +552,12 @@ namespace SelsaRen.Restore.Controls
 
         private void RenderTimelineBase(Graphics g)
         {            
-            SolidBrush brush = new SolidBrush(CommonSkins.GetSkin(LookAndFeel)[CommonSkins.SkinButton].GetForeColor(DevExpress.Utils.Drawing.ObjectState.Normal));
-            TimelineRenderer.DrawBackground(g, ClientRectangle, brush);
-            TimelineRenderer.DrawFlatTimeline(g, ClientRectangle, GetTextBrush());
+            using (SolidBrush brush = new SolidBrush(CommonSkins.GetSkin(LookAndFeel)[CommonSkins.SkinButton].GetForeColor(DevExpress.Utils.Drawing.ObjectState.Normal)))
+            using (Brush textBrush = GetTextBrush())
+            {
+                TimelineRenderer.DrawBackground(g, ClientRectangle, brush);
+                TimelineRenderer.DrawFlatTimeline(g, ClientRectangle, textBrush);
+            }
         }
 
         private void RenderTimelineCheckpoint(Graphics g, DateTime checkPoint, BackupType checkPointType)
@@ -636,7 +639,8 @@ namespace SelsaRen.Restore.Controls
                 // mapping until the next resize.
                 m_timelineRectangle.Width = intervalCount * intervalWidth;
                 
-                TimelineRenderer.DrawWeekInterval(g, m_timelineRectangle, startDateTime, intervalCount, intervalWidth, GetTextBrush());                
+                using (Brush textBrush = GetTextBrush())
+                    TimelineRenderer.DrawWeekInterval(g, m_timelineRectangle, startDateTime, intervalCount, intervalWidth, textBrush);
             }
             else if (m_timeInterval == TimeInterval.Day)
             {
@@ -644,7 +648,8 @@ namespace SelsaRen.Restore.Controls
                 intervalWidth = m_timelineRectangle.Width / intervalCount;
                 m_timelineRectangle.Width = intervalCount * intervalWidth;
 
-                TimelineRenderer.DrawDayInterval(g, m_timelineRectangle, startDateTime, intervalCount, intervalWidth, GetTextBrush());                
+                using (Brush textBrush = GetTextBrush())
+                    TimelineRenderer.DrawDayInterval(g, m_timelineRectangle, startDateTime, intervalCount, intervalWidth, textBrush);
             }
             else
             {
@@ -652,7 +657,8 @@ namespace SelsaRen.Restore.Controls
                 intervalWidth = m_timelineRectangle.Width / intervalCount;
                 m_timelineRectangle.Width = intervalCount * intervalWidth;
 
-                TimelineRenderer.DrawHourInterval(g, m_timelineRectangle, startDateTime, intervalCount, intervalWidth, GetTextBrush());
+                using (Brush textBrush = GetTextBrush())
+                    TimelineRenderer.DrawHourInterval(g, m_timelineRectangle, startDateTime, intervalCount, intervalWidth, textBrush);
             }
         }
 
@@ -680,6 +686,13 @@ namespace SelsaRen.Restore.Controls
         {
             if (disposing && components != null)
                 components.Dispose();
+
+            if (disposing)
+            {
+                DifferentialBackupBrush.Dispose();
+                FullBackupBrush.Dispose();
+                TransactionLogBackupBrush.Dispose();
+            }
 
             base.Dispose(disposing);
         }
