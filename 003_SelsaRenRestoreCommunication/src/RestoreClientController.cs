@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
-using System.Runtime.Remoting.Messaging;
 using System.Runtime.Serialization.Formatters;
 using SelsaRen.Log.Database;
 using SelsaRen.Common.Logging;
@@ -16,10 +15,6 @@ namespace SelsaRen.Restore.Communication
     public class RestoreClientController : MarshalByRefObject, IDisposable
     {
         public delegate void ReportProgressDelegate(Int32 i);
-
-        private static readonly object s_channelLock = new object();
-        private static TcpChannel s_channel;
-        private static int s_channelUsers;
 
         private IRestoreController m_serviceController;
         private TcpChannel m_channel;
@@ -40,9 +35,6 @@ namespace SelsaRen.Restore.Communication
             {
                 InitializeChannel();
 
-                // Goes with this thread's calls to the service, which calls back only this
-                // controller's handlers for them.
-                CallContext.LogicalSetData(RestoreServiceParams.CALLER_SLOT, this);
                 m_serviceController.OnExecuteQuery += ExecuteNonQueryFunction;
                 m_serviceController.OnGetDatabasePhysicalFiles += GetDatabasePhysicalFilenames;
             }
@@ -181,27 +173,16 @@ namespace SelsaRen.Restore.Communication
             {
                 UninitializeChannel();
 
-                // One channel serves every controller alive in this process: a second one would
-                // take the same default channel name.
-                lock (s_channelLock)
-                {
-                    if (s_channel == null)
-                    {
-                        BinaryServerFormatterSinkProvider serverSinkProvider = new BinaryServerFormatterSinkProvider();
-                        BinaryClientFormatterSinkProvider clientSinkProvider = new BinaryClientFormatterSinkProvider();
-                        serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Full;
-                        IDictionary myProps = new Hashtable();
-                        myProps["port"] = 0; //dynamic port allocation
-                        myProps["secure"] = true;
-                        // Only the service on this machine calls back, at the loopback address it is told.
-                        myProps["rejectRemoteRequests"] = true;
-                        myProps["useIpAddress"] = true;
-                        s_channel = new TcpChannel(myProps, clientSinkProvider, serverSinkProvider);
-                        ChannelServices.RegisterChannel(s_channel, (object)s_channel is ISecurableChannel);
-                    }
-                    s_channelUsers++;
-                    m_channel = s_channel;
-                }
+                BinaryServerFormatterSinkProvider serverSinkProvider = new BinaryServerFormatterSinkProvider();
+                BinaryClientFormatterSinkProvider clientSinkProvider = new BinaryClientFormatterSinkProvider();
+                serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Full;
+                IDictionary myProps = new Hashtable();
+                myProps["port"] = 0; //dynamic port allocation
+                myProps["secure"] = true;
+                // Only the service on this machine calls back, at the loopback address it is told.
+                myProps["rejectRemoteRequests"] = true;
+                m_channel = new TcpChannel(myProps, clientSinkProvider, serverSinkProvider);
+                ChannelServices.RegisterChannel(m_channel, (object)m_channel is ISecurableChannel);
 
                 m_serviceController = (IRestoreController)Activator.GetObject(
                     typeof(IRestoreController),
@@ -237,14 +218,7 @@ namespace SelsaRen.Restore.Communication
             {
                 if(m_channel != null)
                 {
-                    lock (s_channelLock)
-                    {
-                        if (--s_channelUsers == 0)
-                        {
-                            s_channel = null;
-                            ChannelServices.UnregisterChannel(m_channel);
-                        }
-                    }
+                    ChannelServices.UnregisterChannel(m_channel);
                 }
             }
             catch (Exception e)

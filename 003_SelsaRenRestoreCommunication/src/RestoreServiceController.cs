@@ -5,7 +5,6 @@ using System.ServiceProcess;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
-using System.Runtime.Remoting.Messaging;
 using System.Runtime.Serialization.Formatters;
 using SelsaRen.Log.Database;
 using SelsaRen.Common.Logging;
@@ -43,7 +42,7 @@ namespace SelsaRen.Restore.Communication
         public uint AttachDatabase(ConnectionInfo connectionInfo, RestoreParameters parameters)
         {
             var handler = OnAttachDatabase;
-            var execHandler = (RestoreManager.ExecNonQueryDelegate)CallersHandler(OnExecuteQuery);
+            var execHandler = OnExecuteQuery;
             if (handler != null && execHandler != null)
             {
                 ulong vlfFileSize;
@@ -58,8 +57,8 @@ namespace SelsaRen.Restore.Communication
         public void DetachDatabase(uint id, ConnectionInfo connectionInfo)
         {
             var handler = OnDetachDatabase;
-            var execHandler = (RestoreManager.ExecNonQueryDelegate)CallersHandler(OnExecuteQuery);
-            var getFilesHandler = (GetDatabasePhysicalFilenamesEventHandler)CallersHandler(OnGetDatabasePhysicalFiles);
+            var execHandler = OnExecuteQuery;
+            var getFilesHandler = OnGetDatabasePhysicalFiles;
             if (handler != null && execHandler != null && getFilesHandler != null)
             {
                 IEnumerable<string> databaseFiles;
@@ -106,24 +105,6 @@ namespace SelsaRen.Restore.Communication
         public override object InitializeLifetimeService()
         {
             return null;
-        }
-
-        /// <summary>
-        /// The handler of the client making this call, which puts itself in the call context; all
-        /// the handlers when none is the caller's.
-        /// </summary>
-        private static Delegate CallersHandler(Delegate handlers)
-        {
-            if (handlers == null)
-                return null;
-
-            object caller = CallContext.LogicalGetData(RestoreServiceParams.CALLER_SLOT);
-            foreach (Delegate handler in handlers.GetInvocationList())
-            {
-                if (handler.Target == caller)
-                    return handler;
-            }
-            return handlers;
         }
 
         private void InitializeRemoting()

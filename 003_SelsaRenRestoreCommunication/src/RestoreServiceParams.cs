@@ -4,6 +4,5 @@ namespace SelsaRen.Restore.Communication
     {
         public const int TCP_PORT = 60111;
         public const string RESTORE_NAME = "RestoreServiceController";
-        public const string CALLER_SLOT = "SelsaRen.Restore.Caller";
     }
 }

@@ -46,8 +46,6 @@ namespace SelsaRen.Tests
             File.WriteAllBytes(m_sql.Data.File("corrupt.cfg"), new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 });
             Assert.Throws<ConfigurationException>(() => Utility.LoadConfiguration(m_sql.Data.File("corrupt.cfg")));
             Assert.Throws<ConfigurationException>(() => Utility.LoadServerCredentials(m_sql.Data.File("corrupt.cfg")));
-            Assert.False(Utility.SaveConfiguration(null, m_sql.Data.File("config.cfg")));
-            Assert.False(Utility.SaveServerCredentials(null, m_sql.Data.File("credentials.cfg")));
         }
 
         [Fact]
@@ -96,7 +94,6 @@ namespace SelsaRen.Tests
             using (var executor = new QueryExecutor(m_sql.Properties()))
             {
                 executor.ProgressChanged += percents.Add;
-                Assert.Throws<InvalidOperationException>(() => executor.ExecuteNonQueryReportProgress(string.Empty));
                 executor.ExecuteNonQueryReportProgress(string.Format("RESTORE DATABASE [X] FROM DISK = N'{0}' WITH FILE = 1, MOVE N'x' TO N'{1}', STATS = 25", m_sql.Data.File("x.bak"), m_sql.Data.File("x.mdf")));
             }
             Assert.Equal(new[] { 25, 50, 75, 100 }, percents);

@@ -118,12 +118,7 @@ namespace SelsaRen.Tests
         {
             var percents = new List<int>();
 
-            uint id;
-            // Another client is connected to the service while this one attaches.
-            using ((IDisposable)Activator.CreateInstance(typeof(RestoreClientController), true))
-            {
-                id = RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), percents.Add);
-            }
+            uint id = RestoreClientController.AttachDatabase(m_sql.Connection(), Chain("Virtual_Sales"), percents.Add);
 
             Assert.NotEqual(0u, id);
             Assert.Contains(100, percents);
