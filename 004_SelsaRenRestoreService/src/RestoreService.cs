@@ -48,7 +48,6 @@ namespace SelsaRen.Restore.Service
         private Dictionary<String, int> m_connectedServers;
         private Dictionary<String, ServerCredentials> m_serverCredentials;
         private Dictionary<uint, RestoreParameters> m_activeDatabases;
-        private readonly object m_operationLock = new object();
         private RestoreServiceController m_restoreController;
         private Timer m_pidWhiteListUpdateTimer;
         private IContainer components;
@@ -152,63 +151,55 @@ namespace SelsaRen.Restore.Service
             RestoreParameters clonedParameters = new RestoreParameters(parameters);
             List<ServerCredentials> connectedServers = new List<ServerCredentials>();
 
-            // One attach or detach at a time: each changes the share counts, the registered
-            // databases and the configuration file.
-            lock (m_operationLock)
+            try
             {
+                // Stop whitelist PID timer until database is attached
+                StopTimer();
+
+                Logger.Info("Attempting to attach database: {0} from", connectionProperties.database);
+
+                foreach (var backup in clonedParameters.Backups)
+                {
+                    Logger.Info("\t{0} (Type: {1}, Position: {2})", backup.MediaName, backup.Type, backup.Position);
+                }
+
+                // Shares are connected before Restore so backup media on network paths can be
+                // reached. A failed connection is only logged here, and Restore runs anyway.
+                connectedServers = ConnectRemoteServers(clonedParameters);
+
+                Engine.Restore(connectionProperties, clonedParameters, execFunc);
+
+                m_activeDatabases.Add(clonedParameters.RestoredDatabaseId, clonedParameters);
+                Logger.Info("Database {0} attached successfully with id: {1}",
+                    clonedParameters.RestoredDatabaseName,
+                    clonedParameters.RestoredDatabaseId);
+
+                // add dependency to the service on restored server instance; the database is
+                // attached whether or not the dependency can be added
                 try
                 {
-                    // Stop whitelist PID timer until database is attached
-                    StopTimer();
-
-                    Logger.Info("Attempting to attach database: {0} from", connectionProperties.database);
-
-                    foreach (var backup in clonedParameters.Backups)
-                    {
-                        Logger.Info("\t{0} (Type: {1}, Position: {2})", backup.MediaName, backup.Type, backup.Position);
-                    }
-
-                    // Shares are connected before Restore so backup media on network paths can be
-                    // reached. A failed connection is only logged here, and Restore runs anyway.
-                    connectedServers = ConnectRemoteServers(clonedParameters);
-
-                    Engine.Restore(connectionProperties, clonedParameters, execFunc);
-
-                    lock (m_activeDatabases)
-                    {
-                        m_activeDatabases.Add(clonedParameters.RestoredDatabaseId, clonedParameters);
-                    }
-                    Logger.Info("Database {0} attached successfully with id: {1}",
-                        clonedParameters.RestoredDatabaseName,
-                        clonedParameters.RestoredDatabaseId);
-
-                    // add dependency to the service on restored server instance; the database is
-                    // attached whether or not the dependency can be added
-                    try
-                    {
-                        ServiceHelper.AddRestoreServiceDependencies(clonedParameters.RestoredServerName);
-                    }
-                    catch (DependencyException ex)
-                    {
-                        Logger.Exception(ex);
-                    }
-
-                    // Saved only after the database is registered, so the file lists only attached
-                    // databases for the next startup.
-                    SaveConfiguration();
+                    ServiceHelper.AddRestoreServiceDependencies(clonedParameters.RestoredServerName);
                 }
-                catch (Exception ex)
+                catch (DependencyException ex)
                 {
-                    // Drops the share references this attempt took in ConnectRemoteServers.
-                    DisconnectRemoteServers(connectedServers);
-                    Logger.Error("Failed to attach database. Exception: {0}", ex.Message);
-                    throw ex;
+                    Logger.Exception(ex);
                 }
-                finally
-                {
-                    // restore whitelist PID update
-                    StartTimer();
-                }
+
+                // Saved only after the database is registered, so the file lists only attached
+                // databases for the next startup.
+                SaveConfiguration();
+            }
+            catch (Exception ex)
+            {
+                // Drops the share references this attempt took in ConnectRemoteServers.
+                DisconnectRemoteServers(connectedServers);
+                Logger.Error("Failed to attach database. Exception: {0}", ex.Message);
+                throw ex;
+            }
+            finally
+            {
+                // restore whitelist PID update
+                StartTimer();
             }
 
             // Not reached when an exception is thrown.
@@ -218,44 +209,38 @@ namespace SelsaRen.Restore.Service
 
         public void DetachDatabase(uint databaseId, ConnectionProperties connectionProperties, IEnumerable<String> databaseFiles, RestoreManager.ExecNonQueryDelegate execFunc)
         {
-            lock (m_operationLock)
+            try
             {
-                try
+                // Stop whitelist PID timer until database is detached
+                StopTimer();
+
+                Logger.Info("Attempting to detach database: {0}", connectionProperties.database);
+
+                // Shares are released before the entry is removed, because their server names come
+                // from the entry's media names. For an unknown id, no share is released, Remove
+                // does nothing, and the engine is still asked to remove the database.
+                if (m_activeDatabases.ContainsKey(databaseId))
                 {
-                    // Stop whitelist PID timer until database is detached
-                    StopTimer();
-
-                    Logger.Info("Attempting to detach database: {0}", connectionProperties.database);
-
-                    // Shares are released before the entry is removed, because their server names come
-                    // from the entry's media names. For an unknown id, no share is released, Remove
-                    // does nothing, and the engine is still asked to remove the database.
-                    if (m_activeDatabases.ContainsKey(databaseId))
-                    {
-                        DisconnectRemoteServers(GetNeededCredentials(m_activeDatabases[databaseId]));
-                    }
-
-                    lock (m_activeDatabases)
-                    {
-                        m_activeDatabases.Remove(databaseId);
-                    }
-
-                    Engine.RemoveDatabase(databaseId, connectionProperties, databaseFiles, execFunc);
-
-                    SaveConfiguration();
-
-                    Logger.Info("Database {0} removed successfully.", databaseId);
+                    DisconnectRemoteServers(GetNeededCredentials(m_activeDatabases[databaseId]));
                 }
-                catch (Exception ex)
-                {
-                    Logger.Error("Detach database exception: {0}", ex.Message);
-                    throw ex;
-                }
-                finally
-                {
-                    // restore whitelist PID update
-                    StartTimer();
-                }
+
+                m_activeDatabases.Remove(databaseId);
+
+                Engine.RemoveDatabase(databaseId, connectionProperties, databaseFiles, execFunc);
+
+                SaveConfiguration();
+
+                Logger.Info("Database {0} removed successfully.", databaseId);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error("Detach database exception: {0}", ex.Message);
+                throw ex;
+            }
+            finally
+            {
+                // restore whitelist PID update
+                StartTimer();
             }
         }
 
@@ -265,12 +250,9 @@ namespace SelsaRen.Restore.Service
         public IEnumerable<RestoreParameters> GetActiveDatabases()
         {
             List<RestoreParameters> clonedParameters = new List<RestoreParameters>();
-            lock (m_activeDatabases)
+            foreach (RestoreParameters item in m_activeDatabases.Values)
             {
-                foreach (RestoreParameters item in m_activeDatabases.Values)
-                {
-                    clonedParameters.Add(new RestoreParameters(item));
-                }
+                clonedParameters.Add(new RestoreParameters(item));
             }
 
             return clonedParameters;
@@ -642,10 +624,7 @@ namespace SelsaRen.Restore.Service
                     // The key is the id the engine returns on this load, not the one saved in the
                     // file.
                     clonedParameters.RestoredDatabaseId = Engine.LoadDatabase(clonedParameters);
-                    lock (m_activeDatabases)
-                    {
-                        m_activeDatabases.Add(clonedParameters.RestoredDatabaseId, clonedParameters);
-                    }
+                    m_activeDatabases.Add(clonedParameters.RestoredDatabaseId, clonedParameters);
                     Logger.Info("Database {0} loaded successfully.", clonedParameters.RestoredDatabaseName);
                 }
                 catch (Exception ex)
