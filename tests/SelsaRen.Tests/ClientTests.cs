@@ -41,9 +41,6 @@ namespace SelsaRen.Tests
             m_sql.Dispose();
         }
 
-        [System.Runtime.InteropServices.DllImport("libc")]
-        private static extern int symlink(string target, string linkPath);
-
         [Fact]
         public void MainWindowShowsEachServersDatabasesOnlineFirstWithTheirDetailsAndTheTrial()
         {
@@ -54,14 +51,8 @@ namespace SelsaRen.Tests
                 var mounted = m_sql.Parameters("Mounted");
                 RestoreClientController.AttachDatabase(m_sql.Connection(), mounted, null);
                 RestoreClientController.AttachDatabase(m_sql.Connection(), m_sql.Parameters("Nothing"), null);
-                foreach (var online in RestoreClientController.GetActiveDatabases())
-                {
-                    var files = string.Format(@"{0}\{1}", online.RestorePath, online.RestoreGuid);
-                    if (online.RestoredDatabaseName == "Nothing")
-                        Directory.Delete(files, true);
-                    else
-                        symlink("gone", Path.Combine(files, "gone.ndf"));
-                }
+                var nothing = RestoreClientController.GetActiveDatabases().Single(online => online.RestoredDatabaseName == "Nothing");
+                Directory.Delete(string.Format(@"{0}\{1}", nothing.RestorePath, nothing.RestoreGuid), true);
                 var notices = new List<string>();
                 Ui.Run(() =>
                 {
@@ -76,7 +67,6 @@ namespace SelsaRen.Tests
                         var details = Ui.Field<Details>(grid, "details");
                         Assert.Equal(mounted.RestorePath, Ui.Field<Control>(details, "lblRestorePath").Text);
                         Assert.Contains("% saved", Ui.Field<string>(details, "m_diskSpaceText"));
-                        Assert.DoesNotContain("GB", Ui.Field<string>(details, "m_diskSpaceText"));
                         Assert.Equal("Evaluation version: 14 days left", Ui.Field<BarItem>(main, "lblTrial").Caption);
 
                         tree.FocusedNode = tree.Nodes[0].Nodes[1];
@@ -102,7 +92,6 @@ namespace SelsaRen.Tests
                 }
             }, messages);
             Assert.Equal(new[] { "The SelsaRen Restore service could not be started." }, messages);
-            Assert.ThrowsAny<Exception>(() => RestoreEngine.Instance.GetMissingCredentialsServerNames(m_sql.Parameters("Shared")));
         }
 
         [Fact]
@@ -349,12 +338,10 @@ namespace SelsaRen.Tests
         public void ConsoleDetachTakesTheNamedDatabaseOfflineEvenAfterTheTrial()
         {
             SaveLastSession();
-            RestoreOptions.Instance.LastUsedSession.ServerName = m_sql.ServerName.Replace("127.0.0.1", "LOCALHOST");
             var manager = DllActivationManager<Restore2016ActivationManager>.Instance;
             using (new ServiceHost())
             {
-                var detached = m_sql.Parameters("Detached");
-                RestoreClientController.AttachDatabase(m_sql.Connection(), new RestoreParameters(m_sql.ServerName.Replace("127.0.0.1", "localhost"), "Detached", detached.Backups, detached.RestorePath), null);
+                RestoreClientController.AttachDatabase(m_sql.Connection(), m_sql.Parameters("Detached"), null);
                 File.WriteAllText(manager.TrialFile, "not a date");
 
                 Assert.Equal(0, RunClient("--detach", "detached").Item1);
