@@ -1,6 +1,6 @@
 // Stand-in for the core engine's managed surface, namespace SelsaRen.Log: the engine entry points
 // (CoreEngineer), its logging configuration and log file (CoreConfig), and the types that
-// 001_part/src/Module1.cs hands to the user interface. Log messages and job progress go through
+// SelsaRen.LogCore/Module1.cs hands to the user interface. Log messages and job progress go through
 // Module1's bridge functions, as they do from the native engine.
 using System;
 using System.Collections.Generic;

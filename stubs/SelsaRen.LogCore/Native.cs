@@ -1,5 +1,5 @@
 // Stand-in for the native half of the core engine (the C++ part of the mixed assembly that
-// 001_part/src/Module1.cs bridges to). The boost, std, Crypto++ and engine structures are opaque
+// SelsaRen.LogCore/Module1.cs bridges to). The boost, std, Crypto++ and engine structures are opaque
 // blocks of native memory here, and the native functions that Module1 calls do the plain work
 // their callers expect on those blocks: copy, assign, allocate, free and convert.
 using System;
