@@ -20,14 +20,14 @@ internal partial class Module1
 
 	internal unsafe static void DestroyFunctionHolder(boost.brq* a)
 	{
-		Module1.vwa(a);
+		Module1.DestroyFunction(a);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static boost.bow* CopyAssignBowFunction(boost.bow* a, boost.bow* f)
 	{
 		*(long*)a = 0L;
-		Module1.vwm((boost.brq*)a, (boost.brq*)f);
+		Module1.AssignFunction((boost.brq*)a, (boost.brq*)f);
 		return a;
 	}
 
@@ -38,7 +38,7 @@ internal partial class Module1
 
 	internal unsafe static boost.exception_detail.bsq* AssignErrorInfo(boost.exception_detail.bsq* a, boost.exception_detail.bsq* x)
 	{
-		Module1.vwg(a, *(boost.exception_detail.error_info_container**)x);
+		Module1.AssignErrorInfoContainer(a, *(boost.exception_detail.error_info_container**)x);
 		return a;
 	}
 
@@ -51,130 +51,130 @@ internal partial class Module1
 	internal unsafe static std.cl* CopyWholeSequence(std.cl* a, std.cl* _Right)
 	{
 		// The range 0 to ulong.MaxValue copies the whole of _Right, from the start to its end.
-		return Module1.vtb(a, _Right, 0uL, 18446744073709551615uL);
+		return Module1.AssignSequenceRange(a, _Right, 0uL, ulong.MaxValue);
 	}
 
 	internal unsafe static std.cl* AssignWholeSequence(std.cl* a, std.cl* _Right)
 	{
-		return Module1.vtb(a, _Right, 0uL, 18446744073709551615uL);
+		return Module1.AssignSequenceRange(a, _Right, 0uL, ulong.MaxValue);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqc* AssignBqcState(CryptoPP.bqc* a, CryptoPP.bqc* A_0)
 	{
-		Module1.vvf((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
+		Module1.AssignBquState((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqg* AssignBqgState(CryptoPP.bqg* a, CryptoPP.bqg* A_0)
 	{
-		Module1.vvf((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
+		Module1.AssignBquState((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqj* AssignBqjState(CryptoPP.bqj* a, CryptoPP.bqj* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqm* AssignBqmState(CryptoPP.bqm* a, CryptoPP.bqm* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqq* AssignBqqState(CryptoPP.bqq* a, CryptoPP.bqq* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqa* AssignBqaState(CryptoPP.bqa* a, CryptoPP.bqa* A_0)
 	{
-		Module1.vvf((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
+		Module1.AssignBquState((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqd* AssignBqdState(CryptoPP.bqd* a, CryptoPP.bqd* A_0)
 	{
-		Module1.vvf((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
+		Module1.AssignBquState((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqh* AssignBqhState(CryptoPP.bqh* a, CryptoPP.bqh* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqk* AssignBqkState(CryptoPP.bqk* a, CryptoPP.bqk* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqn* AssignBqnState(CryptoPP.bqn* a, CryptoPP.bqn* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqb* AssignBqbState(CryptoPP.bqb* a, CryptoPP.bqb* A_0)
 	{
-		Module1.vvf((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
+		Module1.AssignBquState((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqe* AssignBqeState(CryptoPP.bqe* a, CryptoPP.bqe* A_0)
 	{
-		Module1.vvf((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
+		Module1.AssignBquState((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqi* AssignBqiState(CryptoPP.bqi* a, CryptoPP.bqi* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bql* AssignBqlState(CryptoPP.bql* a, CryptoPP.bql* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqo* AssignBqoState(CryptoPP.bqo* a, CryptoPP.bqo* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqf* AssignBqfState(CryptoPP.bqf* a, CryptoPP.bqf* A_0)
 	{
-		Module1.vvf((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
+		Module1.AssignBquState((CryptoPP.bqu*)a, (CryptoPP.bqu*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static CryptoPP.bqp* AssignBqpState(CryptoPP.bqp* a, CryptoPP.bqp* A_0)
 	{
-		Module1.vvh((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
+		Module1.AssignBqsState((CryptoPP.bqs*)a, (CryptoPP.bqs*)A_0);
 		return a;
 	}
 
@@ -209,7 +209,7 @@ internal partial class Module1
 	internal unsafe static boost.brq* AssignFunctionHolder(boost.brq* a, boost.brq* f)
 	{
 		*(long*)a = 0L;
-		Module1.vwm(a, f);
+		Module1.AssignFunction(a, f);
 		return a;
 	}
 
@@ -222,7 +222,7 @@ internal partial class Module1
 
 	internal unsafe static ulong* AllocateUlongArray(CryptoPP.bun* a, ulong n, void* __unnamed001)
 	{
-		Module1.vwo(n);
+		Module1.CheckUlongArrayCount(n);
 		ulong* result;
 		// A zero count allocates nothing and returns null, so callers must accept a null buffer
 		// for empty input.
@@ -233,10 +233,10 @@ internal partial class Module1
 		else
 		{
 			ulong size;
-			// 2305843009213693951 is ulong.MaxValue / 8, the largest count whose byte size still
-			// fits in 64 bits; any larger count asks for ulong.MaxValue bytes so the allocation
-			// fails instead of wrapping to a small size.
-			if (n <= 2305843009213693951uL)
+			// ulong.MaxValue / 8 is the largest count whose byte size still fits in 64 bits; any
+			// larger count asks for ulong.MaxValue bytes so the allocation fails instead of
+			// wrapping to a small size.
+			if (n <= ulong.MaxValue / 8uL)
 			{
 				size = n * 8uL;
 			}
@@ -244,14 +244,14 @@ internal partial class Module1
 			{
 				size = ulong.MaxValue;
 			}
-			result = (ulong*)Module1.abwm(size);
+			result = (ulong*)Module1.AllocateMemory(size);
 		}
 		return result;
 	}
 
 	internal unsafe static uint* AllocateUintArray(CryptoPP.buo* a, ulong n, void* __unnamed001)
 	{
-		Module1.vwp(n);
+		Module1.CheckUintArrayCount(n);
 		uint* result;
 		if (n == 0uL)
 		{
@@ -260,10 +260,9 @@ internal partial class Module1
 		else
 		{
 			ulong size;
-			// 4611686018427387903 is ulong.MaxValue / 4, the largest count of 4-byte elements that
-			// cannot overflow; past it the request becomes ulong.MaxValue so the allocation fails
-			// rather than wrapping.
-			if (n <= 4611686018427387903uL)
+			// ulong.MaxValue / 4 is the largest count of 4-byte elements that cannot overflow; past
+			// it the request becomes ulong.MaxValue so the allocation fails rather than wrapping.
+			if (n <= ulong.MaxValue / 4uL)
 			{
 				size = n * 4uL;
 			}
@@ -271,7 +270,7 @@ internal partial class Module1
 			{
 				size = ulong.MaxValue;
 			}
-			result = (uint*)Module1.abwm(size);
+			result = (uint*)Module1.AllocateMemory(size);
 		}
 		return result;
 	}
@@ -356,7 +355,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void ReleaseJnBuffer(NativeBlock62* a, void* A_0)
+	internal unsafe static void ReleaseByteBuffer(ByteBufferPointer* a, void* A_0)
 	{
 		// The pointer is cleared before the buffer is freed, so the block never holds a dangling
 		// pointer and a second release finds null and does nothing.
@@ -364,11 +363,11 @@ internal partial class Module1
 		*(byte**)a = null;
 		if (ptr != null)
 		{
-			Module1.abvd(ptr);
+			Module1.FreeMemory(ptr);
 		}
 	}
 
-	internal unsafe static NativeBlock62* SetJnBuffer(NativeBlock62* a, byte* _Ptr)
+	internal unsafe static ByteBufferPointer* SetByteBuffer(ByteBufferPointer* a, byte* _Ptr)
 	{
 		*(byte**)a = _Ptr;
 		return a;
@@ -406,7 +405,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void SwapJnPointers(NativeBlock62* a, NativeBlock62* _Right)
+	internal unsafe static void SwapByteBufferPointers(ByteBufferPointer* a, ByteBufferPointer* _Right)
 	{
 		byte* ptr = *(byte**)a;
 		*(byte**)a = *(byte**)_Right;
@@ -415,7 +414,7 @@ internal partial class Module1
 
 	internal unsafe static void ResizeBinaryData(SelsaRen.Common.BinaryData* a, ulong size)
 	{
-		Module1.wdq(a, size);
+		Module1.ReallocateBinaryData(a, size);
 	}
 
 	/// <summary>
@@ -428,32 +427,29 @@ internal partial class Module1
 		int result;
 		if (isLeftNull)
 		{
-			int num = 0;
+			result = 0;
 			if (!isRightNull)
 			{
-				// ~0 is -1, so a null left side sorts before a non-null right side.
-				num = ~num;
+				// A null left side sorts before a non-null right side.
+				result = -1;
 			}
-			result = num;
 		}
 		else
 		{
-			int num2;
 			if (isRightNull)
 			{
-				num2 = 1;
+				result = 1;
 			}
 			else
 			{
-				num2 = 2;
+				result = 2;
 			}
-			result = num2;
 		}
 		return result;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool HasAwxValue(NativeBlock09* a)
+	internal unsafe static bool HasFilestreamEntry(FilestreamEntryPointer* a)
 	{
 		// A nonzero first word means a value is present; only the pointer is tested, not what it
 		// points to.
@@ -481,7 +477,7 @@ internal partial class Module1
 		return *(SelsaRen.EngineCore.FilestreamEntry**)a;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.FilestreamEntry* GetFilestreamEntryFromAwx(NativeBlock09* a)
+	internal unsafe static SelsaRen.EngineCore.FilestreamEntry* GetFilestreamEntryFromPointer(FilestreamEntryPointer* a)
 	{
 		return *(SelsaRen.EngineCore.FilestreamEntry**)a;
 	}
@@ -506,12 +502,12 @@ internal partial class Module1
 		return new SelsaRen.Common.cei(ptr);
 	}
 
-	internal unsafe static SelsaRen.Common.cej WrapAwxData(NativeBlock09* ptr)
+	internal unsafe static SelsaRen.Common.cej WrapFilestreamEntryPointer(FilestreamEntryPointer* ptr)
 	{
 		return new SelsaRen.Common.cej(ptr);
 	}
 
-	internal unsafe static NativeBlock09* PassThroughAwx(NativeBlock09* _Arg)
+	internal unsafe static FilestreamEntryPointer* PassThroughFilestreamEntryPointer(FilestreamEntryPointer* _Arg)
 	{
 		return _Arg;
 	}
@@ -524,14 +520,14 @@ internal partial class Module1
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static SelsaRen.EngineCore.textptr* AssignTextPointer(SelsaRen.EngineCore.textptr* a, SelsaRen.EngineCore.textptr* A_0)
 	{
-		Module1.tsi((SelsaRen.Common.BinaryData*)a, (SelsaRen.Common.BinaryData*)A_0);
+		Module1.AssignBinaryData((SelsaRen.Common.BinaryData*)a, (SelsaRen.Common.BinaryData*)A_0);
 		return a;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static SelsaRen.EngineCore.XmlData* AssignXmlData(SelsaRen.EngineCore.XmlData* a, SelsaRen.EngineCore.XmlData* A_0)
 	{
-		Module1.tsi((SelsaRen.Common.BinaryData*)a, (SelsaRen.Common.BinaryData*)A_0);
+		Module1.AssignBinaryData((SelsaRen.Common.BinaryData*)a, (SelsaRen.Common.BinaryData*)A_0);
 		return a;
 	}
 
@@ -550,13 +546,13 @@ internal partial class Module1
 		void* buffer = *(void**)a;
 		if (buffer != null)
 		{
-			Module1.abvd(buffer);
+			Module1.FreeMemory(buffer);
 		}
 	}
 
 	internal unsafe static SelsaRen.EngineCore.FilestreamField* AssignFilestreamData(SelsaRen.EngineCore.FilestreamField* a, SelsaRen.Common.BinaryData* data)
 	{
-		Module1.tsi((SelsaRen.Common.BinaryData*)a, data);
+		Module1.AssignBinaryData((SelsaRen.Common.BinaryData*)a, data);
 		return a;
 	}
 
@@ -639,12 +635,11 @@ internal partial class Module1
 		}
 		else
 		{
-			bool flag = bytesAllocated < 0L;
-			if (flag)
+			if (bytesAllocated < 0L)
 			{
-				// The negation runs under checked so that long.MinValue, which has no positive
-				// counterpart, throws instead of passing a negative amount.
-				GC.RemoveMemoryPressure(checked(unchecked((long)(-bytesAllocated))));
+				// long.MinValue has no positive counterpart: its negation stays negative, and
+				// GC.RemoveMemoryPressure throws on it.
+				GC.RemoveMemoryPressure(-bytesAllocated);
 			}
 		}
 	}
@@ -655,11 +650,8 @@ internal partial class Module1
 		// run headless.
 		if (SelsaRen.Log.CoreEngineer.UserInterfaceObject != null)
 		{
-			// Both LSNs are converted to the managed Lsn type before the call; the end LSN is
-			// converted first, but the two conversions do not depend on each other.
-			SelsaRen.Log.Lsn endLsn2 = Module1.sfz(endLsn);
-			SelsaRen.Log.Lsn startLsn2 = Module1.sfz(startLsn);
-			SelsaRen.Log.CoreEngineer.UserInterfaceObject.StartingJob((SelsaRen.Log.EngineJob)job, startLsn2, endLsn2);
+			// Both LSNs are converted to the managed Lsn type for the call.
+			SelsaRen.Log.CoreEngineer.UserInterfaceObject.StartingJob((SelsaRen.Log.EngineJob)job, Module1.ToManagedLsn(startLsn), Module1.ToManagedLsn(endLsn));
 		}
 	}
 
@@ -683,8 +675,7 @@ internal partial class Module1
 	{
 		if (SelsaRen.Log.CoreEngineer.UserInterfaceObject != null)
 		{
-			SelsaRen.Log.Lsn lsn2 = Module1.sfz(lsn);
-			SelsaRen.Log.CoreEngineer.UserInterfaceObject.UpdateProgress((SelsaRen.Log.EngineJob)job, lsn2);
+			SelsaRen.Log.CoreEngineer.UserInterfaceObject.UpdateProgress((SelsaRen.Log.EngineJob)job, Module1.ToManagedLsn(lsn));
 		}
 	}
 
@@ -712,7 +703,7 @@ internal partial class Module1
 		return SelsaRen.Log.CoreEngineer.UserInterfaceObject != null && SelsaRen.Log.CoreEngineer.UserInterfaceObject.IsJobCancelled((SelsaRen.Log.EngineJob)job);
 	}
 
-	internal unsafe static void RaiseLogMessage(SelsaRen.EngineCore.LoggingMessageDelegateLogAppender* a, SelsaRen.Common.Logger* __unnamed000, SelsaRen.Common._LoggingLevel level, char* message)
+	internal unsafe static void RaiseLogMessage(SelsaRen.EngineCore.LoggingMessageDelegateLogAppender* a, SelsaRen.Common.Logger* logger, SelsaRen.Common._LoggingLevel level, char* message)
 	{
 		// The logger argument is ignored; every message goes to the single static CoreConfig
 		// event, whichever logger raised it.
@@ -725,12 +716,12 @@ internal partial class Module1
 
 	internal unsafe static void DestroyMessageAppenderFunction(SelsaRen.EngineCore.LoggingMessageDelegateLogAppender* a, boost.bow* A_0)
 	{
-		Module1.vwa((boost.brq*)A_0);
+		Module1.DestroyFunction((boost.brq*)A_0);
 	}
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static void FreeLoggerHandle(cil* a)
+	internal unsafe static void FreeLoggerHandle(CoreLoggerHandle* a)
 	{
 		// The first word holds a GCHandle stored as an integer; it is freed and then zeroed so a
 		// later free or lookup cannot reuse a released handle.
@@ -744,7 +735,7 @@ internal partial class Module1
 	/// Pins the logger's identity through a normal GCHandle stored in the first word; every call
 	/// needs a matching FreeLoggerHandle or the logger is never collected.
 	/// </summary>
-	internal unsafe static cil* AllocateLoggerHandle(cil* a, SelsaRen.Log.CoreLogger t)
+	internal unsafe static CoreLoggerHandle* AllocateLoggerHandle(CoreLoggerHandle* a, SelsaRen.Log.CoreLogger t)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(t);
 		*(void**)a = value.ToPointer();
@@ -755,12 +746,11 @@ internal partial class Module1
 	{
 		// The engine instance is created lazily on first request; this check is not locked, so
 		// callers on separate threads can both see null.
-		bool flag = Module1.kmu == null;
-		if (flag)
+		if (Module1.s_engineInstance == null)
 		{
-			Module1.wlb();
+			Module1.CreateEngineInstance();
 		}
-		return Module1.kmu;
+		return Module1.s_engineInstance;
 	}
 
 	internal static void NoOpEngineHook()
@@ -771,9 +761,9 @@ internal partial class Module1
 	{
 		// The instance is released before the field is nulled, and the flag set afterwards records
 		// that shutdown has happened.
-		Module1.wln(Module1.kmu);
-		Module1.kmu = null;
-		Module1.kmt = true;
+		Module1.DestroyEngineInstance(Module1.s_engineInstance);
+		Module1.s_engineInstance = null;
+		Module1.s_engineShutDown = true;
 	}
 
 	internal unsafe static void SwapUserInterfaces(SelsaRen.EngineCore.UserInterface** _Left, SelsaRen.EngineCore.UserInterface** _Right)
@@ -831,17 +821,16 @@ internal partial class Module1
 	internal unsafe static std.bx* CopyBxValue(std.bx* a, std.bx* _Right)
 	{
 		// The range 0 to ulong.MaxValue copies the whole of _Right.
-		return Module1.rrh(a, _Right, 0uL, 18446744073709551615uL);
+		return Module1.AssignBxRange(a, _Right, 0uL, ulong.MaxValue);
 	}
 
 	internal unsafe static std.bx* AssignBxIfDifferent(std.bx* a, std.bx* _Right)
 	{
 		// Self-assignment is skipped, so copying a value onto itself never reads a source that is
 		// being overwritten.
-		bool flag = a != _Right;
-		if (flag)
+		if (a != _Right)
 		{
-			Module1.rrh(a, _Right, 0uL, 18446744073709551615uL);
+			Module1.AssignBxRange(a, _Right, 0uL, ulong.MaxValue);
 		}
 		return a;
 	}
@@ -858,16 +847,14 @@ internal partial class Module1
 		}
 		else
 		{
-			long num;
 			if (b >= 5u)
 			{
-				num = 5L;
+				result = 5uL;
 			}
 			else
 			{
-				num = 4L;
+				result = 4uL;
 			}
-			result = (ulong)num;
 		}
 		return result;
 	}
@@ -882,18 +869,18 @@ internal partial class Module1
 		return 4uL;
 	}
 
-	internal unsafe static ulong GetSqlVariantSize(SelsaRen.EngineCore.SqlVariant* @var)
+	internal unsafe static ulong GetSqlVariantSize(SelsaRen.EngineCore.SqlVariant* variant)
 	{
-		return Module1.acbb(@var);
+		return Module1.GetSqlVariantLength(variant);
 	}
 
-	internal unsafe static ulong GetClrSqlTypeSize(SelsaRen.EngineCore.ClrSqlType* @var)
+	internal unsafe static ulong GetClrSqlTypeSize(SelsaRen.EngineCore.ClrSqlType* clrType)
 	{
-		return Module1.acba(@var);
+		return Module1.GetClrSqlTypeLength(clrType);
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static SelsaRen.Log.FieldFactoryWorker GetFieldFactoryWorker(ckv* a)
+	internal unsafe static SelsaRen.Log.FieldFactoryWorker GetFieldFactoryWorker(FieldFactoryWorkerHandle* a)
 	{
 		// Rebuilds the GCHandle from the stored word; this is valid only between
 		// AllocateFieldFactoryHandle and FreeFieldFactoryHandle.
@@ -904,7 +891,7 @@ internal partial class Module1
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static void FreeFieldFactoryHandle(ckv* a)
+	internal unsafe static void FreeFieldFactoryHandle(FieldFactoryWorkerHandle* a)
 	{
 		// Freed and then zeroed, as with the logger handle, so a stale handle is never freed
 		// twice.
@@ -918,222 +905,222 @@ internal partial class Module1
 	/// Every handle stored here must be released with FreeFieldFactoryHandle, or the worker stays
 	/// reachable for the life of the process.
 	/// </summary>
-	internal unsafe static ckv* AllocateFieldFactoryHandle(ckv* a, SelsaRen.Log.FieldFactoryWorker t)
+	internal unsafe static FieldFactoryWorkerHandle* AllocateFieldFactoryHandle(FieldFactoryWorkerHandle* a, SelsaRen.Log.FieldFactoryWorker t)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(t);
 		*(void**)a = value.ToPointer();
 		return a;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjp(SelsaRen.EngineCore.cjp* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeXmlField(SelsaRen.EngineCore.XmlField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.Xml;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCjq(SelsaRen.EngineCore.cjq* a)
+	internal unsafe static bool IsNullableUdtField(SelsaRen.EngineCore.UdtField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjq(SelsaRen.EngineCore.cjq* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeUdtField(SelsaRen.EngineCore.UdtField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.Udt;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjr(SelsaRen.EngineCore.cjr* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeVarCharField(SelsaRen.EngineCore.VarCharField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.VarChar;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjs(SelsaRen.EngineCore.cjs* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeVarBinaryField(SelsaRen.EngineCore.VarBinaryField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.VarBinary;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCjt(SelsaRen.EngineCore.cjt* a)
+	internal unsafe static bool IsNullableUniqueIdentifierField(SelsaRen.EngineCore.UniqueIdentifierField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjt(SelsaRen.EngineCore.cjt* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeUniqueIdentifierField(SelsaRen.EngineCore.UniqueIdentifierField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.UniqueIdentifier;
 	}
 
-	internal unsafe static ulong GetFieldSizeCjt(SelsaRen.EngineCore.cjt* a)
+	internal unsafe static ulong GetFieldSizeUniqueIdentifierField(SelsaRen.EngineCore.UniqueIdentifierField* a)
 	{
 		// A uniqueidentifier always occupies 16 bytes.
 		return 16uL;
 	}
 
-	internal unsafe static ulong GetFieldSizeCjtAlt(SelsaRen.EngineCore.cjt* a)
+	internal unsafe static ulong GetFieldSizeUniqueIdentifierFieldAlt(SelsaRen.EngineCore.UniqueIdentifierField* a)
 	{
 		return 16uL;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCju(SelsaRen.EngineCore.cju* a)
+	internal unsafe static bool IsNullableTinyIntField(SelsaRen.EngineCore.TinyIntField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCju(SelsaRen.EngineCore.cju* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeTinyIntField(SelsaRen.EngineCore.TinyIntField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.TinyInt;
 	}
 
-	internal unsafe static ulong GetFieldSizeCju(SelsaRen.EngineCore.cju* a)
+	internal unsafe static ulong GetFieldSizeTinyIntField(SelsaRen.EngineCore.TinyIntField* a)
 	{
 		return 1uL;
 	}
 
-	internal unsafe static ulong GetFieldSizeCjuAlt(SelsaRen.EngineCore.cju* a)
+	internal unsafe static ulong GetFieldSizeTinyIntFieldAlt(SelsaRen.EngineCore.TinyIntField* a)
 	{
 		return 1uL;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCjv(SelsaRen.EngineCore.cjv* a)
+	internal unsafe static bool IsNullableTimestampField(SelsaRen.EngineCore.TimestampField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjv(SelsaRen.EngineCore.cjv* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeTimestampField(SelsaRen.EngineCore.TimestampField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.Timestamp;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCjw(SelsaRen.EngineCore.cjw* a)
+	internal unsafe static bool IsNullableTimeField(SelsaRen.EngineCore.TimeField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjw(SelsaRen.EngineCore.cjw* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeTimeField(SelsaRen.EngineCore.TimeField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.Time;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjx(SelsaRen.EngineCore.cjx* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeTextField(SelsaRen.EngineCore.TextField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.Text;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCjo(SelsaRen.EngineCore.cjo* a)
+	internal unsafe static bool IsNullableSqlVariantField(SelsaRen.EngineCore.SqlVariantField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjo(SelsaRen.EngineCore.cjo* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeSqlVariantField(SelsaRen.EngineCore.SqlVariantField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.SqlVariant;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCjy(SelsaRen.EngineCore.cjy* a)
+	internal unsafe static bool IsNullableSmallMoneyField(SelsaRen.EngineCore.SmallMoneyField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjy(SelsaRen.EngineCore.cjy* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeSmallMoneyField(SelsaRen.EngineCore.SmallMoneyField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.SmallMoney;
 	}
 
-	internal unsafe static ulong GetFieldSizeCjy(SelsaRen.EngineCore.cjy* a)
+	internal unsafe static ulong GetFieldSizeSmallMoneyField(SelsaRen.EngineCore.SmallMoneyField* a)
 	{
 		return 4uL;
 	}
 
-	internal unsafe static ulong GetFieldSizeCjyAlt(SelsaRen.EngineCore.cjy* a)
+	internal unsafe static ulong GetFieldSizeSmallMoneyFieldAlt(SelsaRen.EngineCore.SmallMoneyField* a)
 	{
 		return 4uL;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCjz(SelsaRen.EngineCore.cjz* a)
+	internal unsafe static bool IsNullableSmallIntField(SelsaRen.EngineCore.SmallIntField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCjz(SelsaRen.EngineCore.cjz* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeSmallIntField(SelsaRen.EngineCore.SmallIntField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.SmallInt;
 	}
 
-	internal unsafe static ulong GetFieldSizeCjz(SelsaRen.EngineCore.cjz* a)
+	internal unsafe static ulong GetFieldSizeSmallIntField(SelsaRen.EngineCore.SmallIntField* a)
 	{
 		// A smallint always occupies 2 bytes.
 		return 2uL;
 	}
 
-	internal unsafe static ulong GetFieldSizeCjzAlt(SelsaRen.EngineCore.cjz* a)
+	internal unsafe static ulong GetFieldSizeSmallIntFieldAlt(SelsaRen.EngineCore.SmallIntField* a)
 	{
 		return 2uL;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCka(SelsaRen.EngineCore.cka* a)
+	internal unsafe static bool IsNullableSmallDateTimeField(SelsaRen.EngineCore.SmallDateTimeField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCka(SelsaRen.EngineCore.cka* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeSmallDateTimeField(SelsaRen.EngineCore.SmallDateTimeField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.SmallDateTime;
 	}
 
-	internal unsafe static ulong GetFieldSizeCka(SelsaRen.EngineCore.cka* a)
+	internal unsafe static ulong GetFieldSizeSmallDateTimeField(SelsaRen.EngineCore.SmallDateTimeField* a)
 	{
 		return 4uL;
 	}
 
-	internal unsafe static ulong GetFieldSizeCkaAlt(SelsaRen.EngineCore.cka* a)
+	internal unsafe static ulong GetFieldSizeSmallDateTimeFieldAlt(SelsaRen.EngineCore.SmallDateTimeField* a)
 	{
 		return 4uL;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCkb(SelsaRen.EngineCore.ckb* a)
+	internal unsafe static bool IsNullableRealField(SelsaRen.EngineCore.RealField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCkb(SelsaRen.EngineCore.ckb* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeRealField(SelsaRen.EngineCore.RealField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.Real;
 	}
 
-	internal unsafe static ulong GetFieldSizeCkb(SelsaRen.EngineCore.ckb* a)
+	internal unsafe static ulong GetFieldSizeRealField(SelsaRen.EngineCore.RealField* a)
 	{
 		return 4uL;
 	}
 
-	internal unsafe static ulong GetFieldSizeCkbAlt(SelsaRen.EngineCore.ckb* a)
+	internal unsafe static ulong GetFieldSizeRealFieldAlt(SelsaRen.EngineCore.RealField* a)
 	{
 		return 4uL;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCkc(SelsaRen.EngineCore.ckc* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeNVarCharField(SelsaRen.EngineCore.NVarCharField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.NVarChar;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsNullableCkd(SelsaRen.EngineCore.ckd* a)
+	internal unsafe static bool IsNullableNumericField(SelsaRen.EngineCore.NumericField* a)
 	{
 		return false;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCkd(SelsaRen.EngineCore.ckd* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeNumericField(SelsaRen.EngineCore.NumericField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.Numeric;
 	}
 
-	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeCke(SelsaRen.EngineCore.cke* a)
+	internal unsafe static SelsaRen.EngineCore.DatabaseFieldType GetFieldTypeCodeNTextField(SelsaRen.EngineCore.NTextField* a)
 	{
 		return SelsaRen.EngineCore.DatabaseFieldType.NText;
 	}

@@ -113,7 +113,7 @@ namespace SelsaRen.Common
     internal unsafe struct cej
     {
         public readonly IntPtr pointer;
-        public cej(NativeBlock09* data) { pointer = (IntPtr)data; }
+        public cej(FilestreamEntryPointer* data) { pointer = (IntPtr)data; }
     }
 }
 
@@ -154,23 +154,23 @@ namespace SelsaRen.EngineCore
     internal struct UserInterface { public long word; }
     internal struct XmlData { public long word; }
     internal struct textptr { public long word; }
-    internal struct cjo { public long word; }
-    internal struct cjp { public long word; }
-    internal struct cjq { public long word; }
-    internal struct cjr { public long word; }
-    internal struct cjs { public long word; }
-    internal struct cjt { public long word; }
-    internal struct cju { public long word; }
-    internal struct cjv { public long word; }
-    internal struct cjw { public long word; }
-    internal struct cjx { public long word; }
-    internal struct cjy { public long word; }
-    internal struct cjz { public long word; }
-    internal struct cka { public long word; }
-    internal struct ckb { public long word; }
-    internal struct ckc { public long word; }
-    internal struct ckd { public long word; }
-    internal struct cke { public long word; }
+    internal struct SqlVariantField { public long word; }
+    internal struct XmlField { public long word; }
+    internal struct UdtField { public long word; }
+    internal struct VarCharField { public long word; }
+    internal struct VarBinaryField { public long word; }
+    internal struct UniqueIdentifierField { public long word; }
+    internal struct TinyIntField { public long word; }
+    internal struct TimestampField { public long word; }
+    internal struct TimeField { public long word; }
+    internal struct TextField { public long word; }
+    internal struct SmallMoneyField { public long word; }
+    internal struct SmallIntField { public long word; }
+    internal struct SmallDateTimeField { public long word; }
+    internal struct RealField { public long word; }
+    internal struct NVarCharField { public long word; }
+    internal struct NumericField { public long word; }
+    internal struct NTextField { public long word; }
 }
 
 namespace SelsaRen.EngineCore.detail
@@ -179,21 +179,21 @@ namespace SelsaRen.EngineCore.detail
     internal struct cfl { public long word; }
 }
 
-internal struct NativeBlock09 { public long word; }
-internal struct NativeBlock62 { public long word; }
-internal struct cil { public long word; }
-internal struct ckv { public long word; }
+internal struct FilestreamEntryPointer { public long word; }
+internal struct ByteBufferPointer { public long word; }
+internal struct CoreLoggerHandle { public long word; }
+internal struct FieldFactoryWorkerHandle { public long word; }
 
 internal partial class Module1
 {
-    /// <summary>The engine instance, made on first request by wlb.</summary>
-    internal unsafe static SelsaRen.EngineCore.EngineImpl* kmu;
+    /// <summary>The engine instance, made on first request by CreateEngineInstance.</summary>
+    internal unsafe static SelsaRen.EngineCore.EngineImpl* s_engineInstance;
 
     /// <summary>Set once the engine has been shut down.</summary>
-    internal static bool kmt;
+    internal static bool s_engineShutDown;
 
     /// <summary>Allocates native memory; ulong.MaxValue, the overflow marker, fails.</summary>
-    internal unsafe static void* abwm(ulong size)
+    internal unsafe static void* AllocateMemory(ulong size)
     {
         if (size > (ulong)long.MaxValue)
         {
@@ -202,110 +202,110 @@ internal partial class Module1
         return (void*)Marshal.AllocHGlobal((IntPtr)(long)size);
     }
 
-    /// <summary>Frees memory that abwm allocated.</summary>
-    internal unsafe static void abvd(void* ptr)
+    /// <summary>Frees memory that AllocateMemory allocated.</summary>
+    internal unsafe static void FreeMemory(void* ptr)
     {
         Marshal.FreeHGlobal((IntPtr)ptr);
     }
 
     /// <summary>Destroys a function holder: it holds no function afterwards.</summary>
-    internal unsafe static void vwa(boost.brq* a)
+    internal unsafe static void DestroyFunction(boost.brq* a)
     {
         *(long*)a = 0L;
     }
 
     /// <summary>Copies the function held by f into a.</summary>
-    internal unsafe static void vwm(boost.brq* a, boost.brq* f)
+    internal unsafe static void AssignFunction(boost.brq* a, boost.brq* f)
     {
         *(long*)a = *(long*)f;
     }
 
-    internal unsafe static void vwg(boost.exception_detail.bsq* a, boost.exception_detail.error_info_container* x)
+    internal unsafe static void AssignErrorInfoContainer(boost.exception_detail.bsq* a, boost.exception_detail.error_info_container* x)
     {
         *(boost.exception_detail.error_info_container**)a = x;
     }
 
     /// <summary>Assigns count elements of right, from pos on, to a; the sequences are opaque, so the whole value is copied.</summary>
-    internal unsafe static std.cl* vtb(std.cl* a, std.cl* right, ulong pos, ulong count)
+    internal unsafe static std.cl* AssignSequenceRange(std.cl* a, std.cl* right, ulong pos, ulong count)
     {
         *(long*)a = *(long*)right;
         return a;
     }
 
-    internal unsafe static std.bx* rrh(std.bx* a, std.bx* right, ulong pos, ulong count)
+    internal unsafe static std.bx* AssignBxRange(std.bx* a, std.bx* right, ulong pos, ulong count)
     {
         *(long*)a = *(long*)right;
         return a;
     }
 
     /// <summary>Copies one cipher state into another.</summary>
-    internal unsafe static void vvf(CryptoPP.bqu* a, CryptoPP.bqu* b)
+    internal unsafe static void AssignBquState(CryptoPP.bqu* a, CryptoPP.bqu* b)
     {
         *a = *b;
     }
 
-    internal unsafe static void vvh(CryptoPP.bqs* a, CryptoPP.bqs* b)
+    internal unsafe static void AssignBqsState(CryptoPP.bqs* a, CryptoPP.bqs* b)
     {
         *a = *b;
     }
 
-    /// <summary>The allocators' element-count checks; counts too large for memory are failed by abwm.</summary>
-    internal static void vwo(ulong n)
+    /// <summary>The allocators' element-count checks; counts too large for memory are failed by AllocateMemory.</summary>
+    internal static void CheckUlongArrayCount(ulong n)
     {
     }
 
-    internal static void vwp(ulong n)
+    internal static void CheckUintArrayCount(ulong n)
     {
     }
 
     /// <summary>Resizes a buffer, keeping the bytes that fit.</summary>
-    internal unsafe static void wdq(SelsaRen.Common.BinaryData* a, ulong size)
+    internal unsafe static void ReallocateBinaryData(SelsaRen.Common.BinaryData* a, ulong size)
     {
         a->data = (byte*)Marshal.ReAllocHGlobal((IntPtr)a->data, (IntPtr)(long)Math.Max(size, 1uL));
         a->size = size;
     }
 
     /// <summary>Makes a a copy of the buffer b.</summary>
-    internal unsafe static void tsi(SelsaRen.Common.BinaryData* a, SelsaRen.Common.BinaryData* b)
+    internal unsafe static void AssignBinaryData(SelsaRen.Common.BinaryData* a, SelsaRen.Common.BinaryData* b)
     {
         if (a == b)
         {
             return;
         }
-        wdq(a, b->size);
+        ReallocateBinaryData(a, b->size);
         Buffer.MemoryCopy(b->data, a->data, (long)a->size, (long)b->size);
     }
 
-    internal static SelsaRen.Log.Lsn sfz(SelsaRen.EngineCore.LSN lsn)
+    internal static SelsaRen.Log.Lsn ToManagedLsn(SelsaRen.EngineCore.LSN lsn)
     {
         return new SelsaRen.Log.Lsn(lsn.file, lsn.offset, lsn.slot);
     }
 
-    internal unsafe static ulong acbb(SelsaRen.EngineCore.SqlVariant* value)
+    internal unsafe static ulong GetSqlVariantLength(SelsaRen.EngineCore.SqlVariant* value)
     {
         return value->length;
     }
 
-    internal unsafe static ulong acba(SelsaRen.EngineCore.ClrSqlType* value)
+    internal unsafe static ulong GetClrSqlTypeLength(SelsaRen.EngineCore.ClrSqlType* value)
     {
         return value->length;
     }
 
     /// <summary>Creates the engine instance.</summary>
-    internal unsafe static void wlb()
+    internal unsafe static void CreateEngineInstance()
     {
-        var engine = (SelsaRen.EngineCore.EngineImpl*)abwm((ulong)sizeof(SelsaRen.EngineCore.EngineImpl));
+        var engine = (SelsaRen.EngineCore.EngineImpl*)AllocateMemory((ulong)sizeof(SelsaRen.EngineCore.EngineImpl));
         engine->jobs = 0;
-        kmu = engine;
-        kmt = false;
+        s_engineInstance = engine;
+        s_engineShutDown = false;
     }
 
     /// <summary>Releases the engine instance.</summary>
-    internal unsafe static void wln(SelsaRen.EngineCore.EngineImpl* engine)
+    internal unsafe static void DestroyEngineInstance(SelsaRen.EngineCore.EngineImpl* engine)
     {
         if (engine != null)
         {
-            abvd(engine);
+            FreeMemory(engine);
         }
     }
 }
