@@ -45,9 +45,9 @@ namespace SelsaRen.Restore.Communication
             var execHandler = OnExecuteQuery;
             if (handler != null && execHandler != null)
             {
-                ulong vlfFileSize;
-                uint result = handler(Utility.CreateConnectionProperties(connectionInfo), parameters, execHandler, out vlfFileSize);
-                parameters.VirtualizedFsSize = vlfFileSize;
+                ulong virtualizedFsSize;
+                uint result = handler(Utility.CreateConnectionProperties(connectionInfo), parameters, execHandler, out virtualizedFsSize);
+                parameters.VirtualizedFsSize = virtualizedFsSize;
                 return result;
             }
             return 0;

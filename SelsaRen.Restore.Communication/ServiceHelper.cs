@@ -38,7 +38,7 @@ namespace SelsaRen.Restore.Communication
                     foreach(var dependOn in service.ServicesDependedOn)
                     {
                         if(dependOn.ServiceName == RESTORE_SERVICE_NAME)
-                            ChangeDependencies(service.ServiceName, RemoveApexServiceFromList(service.ServicesDependedOn));
+                            ChangeDependencies(service.ServiceName, RemoveRestoreServiceFromList(service.ServicesDependedOn));
                     }
                 }
             }
@@ -150,7 +150,7 @@ namespace SelsaRen.Restore.Communication
             return string.Empty;
         }
 
-        private static string[] RemoveApexServiceFromList(ServiceController[] dependsOn)
+        private static string[] RemoveRestoreServiceFromList(ServiceController[] dependsOn)
         {
             List<string> result = new List<string>();
 
@@ -166,16 +166,16 @@ namespace SelsaRen.Restore.Communication
 
     public class ConfigurationException : Exception
     {
-        public ConfigurationException(String p)
-            : base(p)
+        public ConfigurationException(String message)
+            : base(message)
         {
         }
     }
 
     public class DependencyException : Exception
     {
-        public DependencyException(String p)
-            : base(p)
+        public DependencyException(String message)
+            : base(message)
         {
         }
     }
