@@ -727,7 +727,7 @@ namespace SelsaRen.Restore.Service
         {
             try
             {
-                return Utility.SaveServerCredentials((IEnumerable<ServerCredentials>)new List<ServerCredentials>(m_serverCredentials.Values), ServerCredentialsFileName);
+                return Utility.SaveServerCredentials(new List<ServerCredentials>(m_serverCredentials.Values), ServerCredentialsFileName);
             }
             catch (Exception ex)
             {
@@ -749,9 +749,9 @@ namespace SelsaRen.Restore.Service
         {
             if (m_pidWhiteListUpdateTimer != null)
             {
-                // -1 is Timeout.Infinite, which stops further callbacks. The 100 ms sleep, two
-                // intervals, gives a callback already running time to finish.
-                m_pidWhiteListUpdateTimer.Change(-1, -1);
+                // Timeout.Infinite stops further callbacks. The 100 ms sleep, two intervals, gives
+                // a callback already running time to finish.
+                m_pidWhiteListUpdateTimer.Change(Timeout.Infinite, Timeout.Infinite);
                 Thread.Sleep(100);
             }
         }
