@@ -60,7 +60,7 @@ namespace SelsaRen.Restore.Classes
 					backup.StartDate, BackupsetStatus.Normal, string.Empty, backup);
 
 				// only backups on selected backup label pos will be selected...
-                bool isSelected = posSelected == null ||  posSelected.Contains((ulong)backup.Position);
+                bool isSelected = posSelected == null ||  posSelected.Contains(backup.Position);
 
 				item.Selected = isSelected;
 
@@ -91,7 +91,7 @@ namespace SelsaRen.Restore.Classes
 					backup.StartDate, BackupsetStatus.Normal, string.Empty, backup);
 
 				// only backups on selected backup label pos will be selected...
-                bool isSelected = posSelected == null || posSelected.Contains((ulong)backup.Position);
+                bool isSelected = posSelected == null || posSelected.Contains(backup.Position);
 
 				item.Selected = isSelected;
 
@@ -112,7 +112,7 @@ namespace SelsaRen.Restore.Classes
         /// </summary>
         protected override IBackupFile CreateItem(string filePath)
         {
-            IBackupFile backupFile = new RestoreBackupFile(this, filePath);
+            RestoreBackupFile backupFile = new RestoreBackupFile(this, filePath);
             IBackupSource backupSource = null;
 
             try
@@ -129,7 +129,7 @@ namespace SelsaRen.Restore.Classes
                 RestoreBackupSetInfo item = new RestoreBackupSetInfo(backup.ServerName, backup.DatabaseName, backup.Type.ToString(), filePath,
                     backup.StartDate, BackupsetStatus.Normal, string.Empty, backup);
 
-                (backupFile as RestoreBackupFile).BackupSets.Add(item);
+                backupFile.BackupSets.Add(item);
             }
             return backupFile;
         }

@@ -132,7 +132,7 @@ namespace SelsaRen.Restore.Classes
         {
             // Paths of up to 92 characters pass; 93 or more throw before history, server or
             // listing are touched.
-            if (restoreParam.RestorePath.Length > 92)
+            if (restoreParam.RestorePath.Length > Utilities.MAXIMUM_RESTORE_PATH_LENGTH)
             {
                 throw new Exception(GuiStrings.PathTooLong);
             }

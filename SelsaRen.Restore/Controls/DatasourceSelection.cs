@@ -499,7 +499,7 @@ namespace SelsaRen.Restore.Controls
             }
 
             // The restore path, excluding the filename, is limited to 92 characters.
-            if (restorePath.Length > 92)
+            if (restorePath.Length > Utilities.MAXIMUM_RESTORE_PATH_LENGTH)
             {
                 MetroMessage.Warning(this, GuiStrings.PathTooLong, MessageBoxButtons.OK);
                 return false;

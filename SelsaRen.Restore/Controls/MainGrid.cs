@@ -296,18 +296,18 @@ namespace SelsaRen.Restore.Controls
             {
                 // Backups are grouped by an exact, case-sensitive match on the server name. Two
                 // spellings of the same server end up as separate parent nodes.
-                VirtualDatabaseWrapper brother = m_dataSource.Where(c => c.Caption == config.ServerName).FirstOrDefault();
+                VirtualDatabaseWrapper serverNode = m_dataSource.Where(c => c.Caption == config.ServerName).FirstOrDefault();
 
-                if (brother == null)
+                if (serverNode == null)
                 {
-                    brother = new VirtualDatabaseWrapper(config.ServerName);
-                    m_dataSource.Add(brother);
+                    serverNode = new VirtualDatabaseWrapper(config.ServerName);
+                    m_dataSource.Add(serverNode);
                 }
 
 
                 // Every config becomes a leaf under its server node. The tree therefore has
                 // exactly two levels: servers, then databases.
-                brother.AddChild(new VirtualDatabaseWrapper(config));
+                serverNode.AddChild(new VirtualDatabaseWrapper(config));
             }
 
             // Servers are sorted by caption using a culture-sensitive comparison. Databases are
@@ -345,7 +345,7 @@ namespace SelsaRen.Restore.Controls
                 {
                     // Leaf nodes leave Children unset, so the tree treats them as having no child
                     // nodes.
-                    e.Children = (IList)wrapper.Children;
+                    e.Children = wrapper.Children;
                 }
             }
 
@@ -438,11 +438,11 @@ namespace SelsaRen.Restore.Controls
                 // A server node always has at least one child, because it is created only while
                 // adding a backup. The third flag is true when any child is online, which enables
                 // detaching all of them.
-                bool offlineExists = db.Children.Where(s => s.RestoreConfig.Online).Count() > 0;
+                bool onlineExists = db.Children.Where(s => s.RestoreConfig.Online).Count() > 0;
 
                 if (OnSelectionChanged != null)
                 {
-                    OnSelectionChanged(false, false, offlineExists);
+                    OnSelectionChanged(false, false, onlineExists);
                 }
 
                 details.SetServerDetails((db.Children.Select(s => s.RestoreConfig).ToList()));

@@ -327,8 +327,8 @@ namespace SelsaRen.Restore.Controls
                 // The search window is 7 pixels either side of the thumb, converted to times.
                 // Last() throws if no differential backup lies in that window, so the window has
                 // to cover the drawn marker.
-                var magnetFrom = GetDateTimeByValue(ThumbPosition - (7));
-                var magnetTo = GetDateTimeByValue(ThumbPosition + (7));
+                var magnetFrom = GetDateTimeByValue(ThumbPosition - 7);
+                var magnetTo = GetDateTimeByValue(ThumbPosition + 7);
 
                 var diffBackupToReplace = differentialBackups.Where(c => c.Key > magnetFrom && c.Key < magnetTo).Last();
                 OnDateTimeChanged(diffBackupToReplace.Key);
@@ -342,8 +342,8 @@ namespace SelsaRen.Restore.Controls
             {
                 // Full backup markers use a wider 9 pixel window. As with differentials, Last()
                 // throws if nothing falls inside it.
-                var magnetFrom = GetDateTimeByValue(ThumbPosition - (9));
-                var magnetTo = GetDateTimeByValue(ThumbPosition + (9));
+                var magnetFrom = GetDateTimeByValue(ThumbPosition - 9);
+                var magnetTo = GetDateTimeByValue(ThumbPosition + 9);
 
                 var fullBackupToReplace = fullBackups.Where(c => c.Key > magnetFrom && c.Key < magnetTo).Last();
                 OnDateTimeChanged(fullBackupToReplace.Key);
@@ -362,7 +362,7 @@ namespace SelsaRen.Restore.Controls
             // 43200 seconds, which is noon.
             var timelineWidthPerSecond = timelineTotalWidth / intervalToNow.TotalSeconds;
 
-            var valueInSeconds = ((double)value) / timelineWidthPerSecond;
+            var valueInSeconds = value / timelineWidthPerSecond;
 
             // The fraction of a second is truncated, so the mapped time is always a whole second
             // at or after the window start.
@@ -571,9 +571,9 @@ namespace SelsaRen.Restore.Controls
             var value = GetValueByDateTime(checkPoint);
 
             if (checkPointType == BackupType.Database)
-                TimelineRenderer.DrawFullBackupCheckpoint(g, m_timelineRectangle, (int)value, FullBackupBrush);
+                TimelineRenderer.DrawFullBackupCheckpoint(g, m_timelineRectangle, value, FullBackupBrush);
             else if (checkPointType == BackupType.Differential)
-                TimelineRenderer.DrawDifferentialBackupCheckpoint(g, m_timelineRectangle, (int)value, DifferentialBackupBrush);
+                TimelineRenderer.DrawDifferentialBackupCheckpoint(g, m_timelineRectangle, value, DifferentialBackupBrush);
         }
 
         private void RenderTimelineCheckpoints(Graphics g)

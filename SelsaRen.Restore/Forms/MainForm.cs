@@ -603,7 +603,7 @@ namespace SelsaRen.Restore.Forms
             // AsyncState holds the delegate passed in StartService. EndInvoke is called on the
             // pool thread before moving to the UI thread, and it rethrows any exception from
             // StartRestoreService here.
-            bool started = (bool)(ar.AsyncState as Func<bool>).EndInvoke(ar);
+            bool started = (ar.AsyncState as Func<bool>).EndInvoke(ar);
 
             if (InvokeRequired)
             {
